@@ -1,0 +1,10 @@
+using Proto.Cat;
+using UnityEngine;
+
+/// <summary>
+/// Empty class kept only as a type name.
+/// </summary>
+public class Main
+{
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so attaching this component has no effect.
+/// </summary>
+public class NewBehaviourScript : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace QUAVENOR.Framework;
+
+public interface IGetDeviceData
+{
+	/// <summary>
+	/// Device data is returned as AdTrackingData.
+	/// </summary>
+	AdTrackingData GetDeviceData();
+}

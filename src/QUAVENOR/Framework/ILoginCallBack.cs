@@ -1,0 +1,8 @@
+namespace QUAVENOR.Framework;
+
+public interface ILoginCallBack
+{
+	void SDKLoginSuccessCallBack(string json);
+
+	void SDKLoginErrorCallBack(string error);
+}

@@ -1,0 +1,6 @@
+namespace QUAVENOR.Framework;
+
+public interface IOpenDebug
+{
+	void StartDebug(bool open);
+}

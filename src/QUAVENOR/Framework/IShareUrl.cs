@@ -1,0 +1,9 @@
+namespace QUAVENOR.Framework;
+
+public interface IShareUrl
+{
+	/// <summary>
+	/// A title and description accompany the shared URL.
+	/// </summary>
+	void ShareUrl(string title, string desc, string url);
+}
