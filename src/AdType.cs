@@ -8,5 +8,7 @@ public enum AdType : short
 	Roolback,
 	Refresh,
 	Revive,
-	Danmu
+	Danmu,
+	Banner,
+	Video
 }

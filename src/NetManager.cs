@@ -149,7 +149,7 @@ public class NetManager : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        timeCount += Time.unscaledDeltaTime;
+        timeCount += UnityEngine.Time.unscaledDeltaTime;
         if (timeCount > 1)
         {
             ServerTime = ServerTime.AddSeconds(timeCount);

@@ -22,8 +22,8 @@ namespace LorleRel
                 this.versionInfo = versionInfo;
             }
 
-            tittle.text = versionInfo.GetDes().languages.CN.title;
-            content.text = versionInfo.GetDes().languages.CN.content;
+            tittle.text = this.versionInfo.GetDes().languages.CN.title;
+            content.text = this.versionInfo.GetDes().languages.CN.content;
             gameObject.SetActive(true);
         }
 

@@ -4,20 +4,6 @@ using static UnityEngine.EventSystems.EventTrigger;
 
 namespace QUAVENOR.Framework
 {
-    public enum EventType
-    {
-        AgoraJoinSuccess,//aogra加入频道成功
-         
-        AgreeJoin,//同意安排上麦
-        RefuseJoin,//拒绝安排上麦
-        AgreeLeave,//同意下麦
-        RefuseLeave,//拒绝下麦
-
-        FirstFrustration, //第一弹窗 没有点翻牌 进入挫折获得弹窗
-        SecondFrustration, //第二弹窗 关闭了挫折获得弹窗   点翻牌进入挫折获得弹窗
-
-    }
-
     /// <summary>
     /// Static hub keyed by EventType. Each key holds a multicast delegate whose handlers run in the
     /// order they were added.

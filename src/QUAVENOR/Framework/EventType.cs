@@ -1,7 +1,7 @@
 namespace QUAVENOR.Framework;
 
 /// <summary>
-/// Members are numbered implicitly from 0, so ActiveGameAnyAndAdTracking is 0 and RefreshRed is 55.
+/// Members are numbered implicitly from 0, so ActiveGameAnyAndAdTracking is 0, RefreshRed is 55 and ShowErrorLog 56.
 /// Inserting or reordering members shifts every later value.
 /// </summary>
 public enum EventType
@@ -61,5 +61,6 @@ public enum EventType
 	MainUIStart,
 	NetDisconnected,
 	BossRest,
-	RefreshRed
+	RefreshRed,
+	ShowErrorLog
 }

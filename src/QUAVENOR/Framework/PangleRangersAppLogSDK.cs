@@ -162,10 +162,10 @@ namespace QUAVENOR.Framework
             // statuses send an empty dictionary.
             switch (questStatu)
             {
-                case MissionStatus.Begin:
+                case MissionStatus.Start:
                     eventDict.Add("StartPlay", questId);
                     break;
-                case MissionStatus.Complete:
+                case MissionStatus.Done:
                 case MissionStatus.Fail:
                     eventDict.Add("EndPlay", questId);
                     break;

@@ -53,8 +53,8 @@ namespace QUAVENOR.Framework
         {
             if (jaltaTra == null)
             {
-                AndroidJavaClass jaltaTra = new AndroidJavaClass("com.jiataigame.jaltatra.JALTATRA");
-                jaltaTra = jaltaTra.CallStatic<AndroidJavaObject>("getJALTATRA");
+                AndroidJavaClass jaltaTraClass = new AndroidJavaClass("com.jiataigame.jaltatra.JALTATRA");
+                jaltaTra = jaltaTraClass.CallStatic<AndroidJavaObject>("getJALTATRA");
             }
 
             return jaltaTra;

@@ -1,0 +1,10 @@
+namespace QUAVENOR.Framework
+{
+    /// <summary>
+    /// 商品类型
+    /// </summary>
+    public enum ProductType
+    {
+        Consumable
+    }
+}
