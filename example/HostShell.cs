@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Metrics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -26,6 +27,22 @@ public class HostShell
     public TextWriter Out { get; set; } = Console.Out;
     public bool Quit { get { return quit || EngineHost.QuitRequested; } }
 
+    private static int httpInFlight;
+    private static readonly MeterListener httpMeter = StartHttpMeter();
+
+    // Counts the process's HTTP requests in flight (the runtime's http.client.active_requests).
+    private static MeterListener StartHttpMeter()
+    {
+        var listener = new MeterListener();
+        listener.InstrumentPublished = (instrument, l) =>
+        {
+            if (instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests") l.EnableMeasurementEvents(instrument);
+        };
+        listener.SetMeasurementEventCallback<long>((instrument, value, tags, state) => Interlocked.Add(ref httpInFlight, (int)value));
+        listener.Start();
+        return listener;
+    }
+
     public void Frame()
     {
         if (Paced)
@@ -36,8 +53,10 @@ public class HostShell
         }
         else
         {
-            // Lets replies from the loopback server arrive while game time runs ahead.
-            Thread.Sleep(1);
+            // Unpaced, game time waits for the replies of web requests in flight (at most 10 s each frame).
+            var until = clock.Elapsed.TotalSeconds + 10;
+            do Thread.Sleep(1);
+            while (Volatile.Read(ref httpInFlight) > 0 && clock.Elapsed.TotalSeconds < until);
         }
         EngineHost.RunFrame(FrameTime);
     }
@@ -48,13 +67,16 @@ public class HostShell
         for (int i = 0; i < frames && !Quit; i++) Frame();
     }
 
-    /// <summary>Runs frames until the condition holds or the game time runs out; says whether it held.</summary>
+    /// <summary>
+    /// Runs frames until the condition holds (then one more, so what just appeared has started) or
+    /// the game time runs out; says whether it held.
+    /// </summary>
     public bool RunUntil(Func<bool> condition, float seconds)
     {
         for (float t = 0; t < seconds && !Quit; t += FrameTime)
         {
-            if (condition()) return true;
             Frame();
+            if (condition()) { Frame(); return true; }
         }
         return condition();
     }
@@ -173,6 +195,7 @@ public class HostShell
         else if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         if (toggle != null) sb.Append(toggle.isOn ? " [on]" : " [off]").Append(toggle.IsActive() && toggle.IsInteractable() ? "" : " (locked)");
         if (button != null) sb.Append(button.IsActive() && button.IsInteractable() ? " [button]" : " [button, disabled]");
+        if (image != null && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
         if (image != null && image.color != Color.white) sb.Append(image.color == Color.gray ? " (grey)" : " (tinted)");
         sb.Append('\n');
         foreach (Transform ch in t)

@@ -27,6 +27,7 @@ public static class Program
         if (scene == "editor") builder.BuildEditor(layout);
         else builder.Build();
         var shell = new HostShell { Paced = !fast };
+        shell.Frame();
 
         var lines = new ConcurrentQueue<string>();
         var reader = new Thread(() =>

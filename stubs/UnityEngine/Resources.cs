@@ -48,6 +48,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
                 return EngineHost.prefabs.TryGetValue(path, out var host) && host ? host.GetComponent(type) : null;
             if (cache.TryGetValue((path, type), out var cached) && cached) return cached;
+            if (type == typeof(Object)) type = ScriptType(path) ?? type;
             Object result;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -80,6 +81,21 @@ namespace UnityEngine
             }
             cache[(path, type)] = result;
             return result;
+        }
+
+        // A typeless load of a JSON asset takes the class that its "m_Script" names, as a Unity asset names its script.
+        private static Type ScriptType(string path)
+        {
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (!File.Exists(file)) return null;
+            var name = (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["m_Script"];
+            if (name == null) return null;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = asm.GetType(name);
+                if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) return t;
+            }
+            return null;
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }

@@ -34,11 +34,6 @@ namespace UnityEngine.Events
         {
             return listeners.ToArray();
         }
-
-        public int ListenerCount
-        {
-            get { return listeners.Count; }
-        }
     }
 
     [Serializable]

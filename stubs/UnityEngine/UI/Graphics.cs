@@ -64,10 +64,12 @@ namespace UnityEngine.UI
         [SerializeField] private string m_Text = "";
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
+        [SerializeField] private HorizontalWrapMode m_HorizontalOverflow;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
         public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
+        public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; } }
     }
 
     public class Mask : UIBehaviour

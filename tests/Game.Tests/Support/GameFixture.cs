@@ -87,8 +87,8 @@ namespace Game.Tests.Support
     {
         public StandInServer Server { get; }
         public string DataDir { get; }
-        public SceneBuilder Scene { get; private set; };
-        public HostShell Shell { get; private set; };
+        public SceneBuilder Scene { get; private set; }
+        public HostShell Shell { get; private set; }
         public StringWriter Log { get; } = new StringWriter();
 
         public GameSession(StandInServer server, string dataDir = null)
@@ -108,6 +108,7 @@ namespace Game.Tests.Support
             Scene = new SceneBuilder();
             if (editor) Scene.BuildEditor(layout); else Scene.Build();
             Shell = new HostShell { Paced = false, Out = Log };
+            Shell.Frame();
         }
 
         /// <summary>Runs one typed command and returns what it printed.</summary>
