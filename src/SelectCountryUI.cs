@@ -29,8 +29,7 @@ public class SelectCountryUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears old entries, slides in after the delay, then lists countries for the continent saved
-    /// in PlayerPrefs.
+    /// Clears old entries, slides in after the delay, then lists countries for the chosen continent.
     /// </summary>
     public void Open(float delay = 0){
         countryListRoot.localPosition = Vector3.zero;
@@ -42,7 +41,7 @@ public class SelectCountryUI : MonoBehaviour
             Destroy(countryListRoot.transform.GetChild(i).gameObject);
         }
         rTrans.DOAnchorPosX(0,1).SetDelay(delay);
-        var list = CountryDataManager.Instance.GetCountryDatasByContient(PlayerPrefs.GetInt("continent"));
+        var list = CountryDataManager.Instance.GetCountryDatasByContient(MainGameData.Instance.Continent);
         foreach (var item in list)
         {
             var child = Instantiate(countryItem,countryListRoot);

@@ -39,9 +39,7 @@ public class StageEditor : SingleTonBase<StageEditor>
         {
             CardData cardData = item;
             var result = Instantiate(card, cardGroup);
-            // Saved positions are scaled by 1.25 on load while Save stores local positions
-            // unscaled, so each load and save round trip grows the layout by 1.25.
-            result.transform.localPosition = new Vector3(cardData.pos.x * 1.25f, cardData.pos.y * 1.25f, 0);
+            result.transform.localPosition = new Vector3(cardData.pos.x, cardData.pos.y, 0);
             result.gameObject.SetActive(true);
             result.cardData = cardData;
             result.CardId = cardData.id;

@@ -119,6 +119,8 @@ namespace StandInServer
                     if (p == null)
                     {
                         p = new Player { Id = (nextPlayer++).ToString(CultureInfo.InvariantCulture), AccountId = account.Id };
+                        // A new character starts with every condition at 0 (lasting 1..8, daily 9..11).
+                        for (int c = 1; c <= 11; c++) p.Conditions[(c <= 8 ? 1 : DayCounter) + ":" + c] = 0;
                         Players.Add(p);
                     }
                     // A create without a name takes one of the random names; a second create updates the first.

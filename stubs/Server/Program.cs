@@ -91,6 +91,8 @@ namespace StandInServer
             ("version.json", Files.ServerList),
             ("download", Files.Download),
             ("share", Files.Share),
+            // A 1x1 PNG: the picture an avatar address can point at.
+            ("avatar.png", ctx => { ctx.Response.ContentType = "image/png"; return ctx.Response.Body.WriteAsync(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==")).AsTask(); }),
             ("v2.1/auth/login", Web.Login),
             ("auth/bind", Web.Bind),
             ("v2.1/verify/apply/real-name", Web.ApplyRealName),

@@ -119,6 +119,10 @@ namespace StandInServer
                     {
                         a = Accounts.FirstOrDefault(x => x.Auths.Contains((platform, user))) ?? NewAccount(platform, user);
                     }
+                    // The platform's avatar picture, when the sign-in's extra info names one.
+                    string extra = f.GetValueOrDefault("extra", "");
+                    string avatar = extra.Length > 0 ? JsonNode.Parse(extra)?["avatarUrl"]?.ToString() : null;
+                    if (a != null && !string.IsNullOrEmpty(avatar)) a.Avatar = avatar;
                     reply = a == null ? LoginReply(ctx, null, "Unauthorized", "loginFailed", 401) : LoginReply(ctx, a);
                 }
             }

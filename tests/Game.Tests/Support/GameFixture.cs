@@ -14,7 +14,7 @@ namespace Game.Tests.Support
         private readonly Process process;
         public string BaseUrl { get; }
 
-        public StandInServer(bool maintain = false)
+        public StandInServer(bool maintain = false, params string[] flags)
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();
@@ -26,6 +26,7 @@ namespace Game.Tests.Support
             psi.ArgumentList.Add("--urls");
             psi.ArgumentList.Add(BaseUrl);
             if (maintain) psi.ArgumentList.Add("--maintain");
+            foreach (var f in flags) psi.ArgumentList.Add(f);
             process = Process.Start(psi);
             process.OutputDataReceived += (s, e) => { };
             process.ErrorDataReceived += (s, e) => { };
@@ -71,8 +72,8 @@ namespace Game.Tests.Support
     {
         public StandInServer Server { get; } = new StandInServer();
 
-        /// <summary>A second server, e.g. one started in maintenance; the caller disposes it.</summary>
-        public StandInServer StartServer(bool maintain) { return new StandInServer(maintain); }
+        /// <summary>A second server, e.g. one started in maintenance or with other flags (--client-versions 2.0); the caller disposes it.</summary>
+        public StandInServer StartServer(bool maintain, params string[] flags) { return new StandInServer(maintain, flags); }
 
         public GameSession NewGame(StandInServer server = null, string dataDir = null)
         {

@@ -1,0 +1,52 @@
+using System.Linq;
+using Game.Tests.Support;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EditorTests : IClassFixture<GameFixture>
+    {
+        private readonly GameFixture fx;
+        public EditorTests(GameFixture fx) { this.fx = fx; }
+
+        [Fact]
+        public void J20_EditorPlacesDeletesAndSavesALayoutTheGameLoads()
+        {
+            var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "StageData", "j20test.json");
+            using var s = fx.NewGame();
+            try
+            {
+                s.Start(editor: true, layout: "j20test");
+                s.Run("mouse 540 960 left");            // (0,0)
+                s.Run("mouse 587 1013 left");           // (47,53) snaps to (50,50), covers the first
+                s.Run("type StageEditor/x_range 100");
+                s.Run("mouse 810 960 left");            // x 270 snaps to 300 on a 100 grid
+                var show = s.Show();
+                Assert.Contains("StageEditor/text \"3张\"", show);
+                Assert.Contains("StageEditor/rowNumText \"2层\"", show);
+                Assert.Contains("cardGroup/card(Clone)/image (grey)", show);
+                Assert.DoesNotContain("card(Clone)#2/image (grey)", show);
+
+                s.Run("mouse 10 10 right");             // deletes the newest
+                s.Run("click StageEditor/btn_save");
+                s.Scene.SaveEditorLayout();             // what the host does on quit
+                var saved = Resources.Load<StageInfoData>("StageData/j20test").cardData;
+                Assert.Equal(2, saved.Count);
+                Assert.Equal(new[] { 2 }, saved.Single(c => c.id == 1).parents);
+                Assert.Empty(saved.Single(c => c.id == 2).parents);
+                Assert.Equal(new Vector2(50, 50), saved.Single(c => c.id == 2).pos);
+
+                s.Run("mouse 590 1010 left alt");       // deletes the card under the cursor
+                show = s.Show();
+                Assert.Contains("StageEditor/text \"1张\"", show);
+                Assert.Contains("StageEditor/rowNumText \"1层\"", show);
+                Assert.DoesNotContain("(grey)", show);
+            }
+            finally
+            {
+                System.IO.File.Delete(file);
+            }
+        }
+    }
+}

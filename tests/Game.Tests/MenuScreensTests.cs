@@ -1,0 +1,181 @@
+using System.Net.Http;
+using System.Text.Json;
+using Game.Tests.Support;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>J12-J14: settings, skins, name card and rename, through the host's scene and the stand-in server.</summary>
+    public class MenuScreensTests : IClassFixture<GameFixture>
+    {
+        private const string Menu = "MainSceneUI";
+        private readonly GameFixture fixture;
+
+        public MenuScreensTests(GameFixture fixture) { this.fixture = fixture; }
+
+        // A new player: consent, sign in (WeChat, or the scene's guest button), identity check, continent.
+        private static GameSession NewPlayer(GameSession s, bool guest = false)
+        {
+            s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
+            s.Run("click Logo/Gerenxinxi/btn_agree");
+            Assert.True(s.WaitFor("Logo/btn_wechat"));
+            if (guest) GameObject.Find("Logo").transform.Find("btn_guest").GetComponent<Button>().onClick.Invoke();
+            else s.Run("click Logo/btn_wechat");
+            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
+            s.Run("type Logo/IdCardVerifyUI/name_input 张三");
+            s.Run("type Logo/IdCardVerifyUI/idcard_input 11010519491231002X");
+            s.Run("click Logo/IdCardVerifyUI/btn_confirm");
+            Assert.True(s.WaitFor("ContinentSelectUI/continentList/continent_1"));
+            s.Run("toggle ContinentSelectUI/continentList/continent_1 on");
+            Assert.True(s.WaitFor(Menu + "/btn_skin"));
+            s.Run("wait 1");
+            return s;
+        }
+
+        private static void Restart(GameSession s)
+        {
+            s.Start();
+            Assert.True(s.WaitFor(Menu + "/btn_skin"));
+            s.Run("wait 1");
+        }
+
+        private JsonElement ServerPlayer()
+        {
+            using var http = new HttpClient();
+            var doc = JsonDocument.Parse(http.GetStringAsync(fixture.Server.BaseUrl + "/_debug/players").Result);
+            var id = NetManager.Instance.CharId;
+            foreach (var p in doc.RootElement.GetProperty("players").EnumerateArray())
+                if (p.GetProperty("id").GetString() == id) return p.Clone();
+            throw new Xunit.Sdk.XunitException("player not on the server: " + id);
+        }
+
+        private static string Text(GameSession s, string path) { return s.Find(path).GetComponent<Text>().text; }
+
+        [Fact]
+        public void J12_SettingsTogglesSurviveRestartAndExitReturnsToMenu()
+        {
+            using var s = NewPlayer(fixture.NewGame());
+            s.Run("click " + Menu + "/btn_setup");
+            s.Run("toggle SetUPUI/bgmToggle off");
+            s.Run("toggle SetUPUI/soundToggle off");
+            Assert.Equal(0f, AudioController.Instance.PlayerBGMVolume);
+            Assert.Equal(0f, AudioController.Instance.SoundEffectVolume);
+            foreach (var panel in new[] { "gob_yinsi", "gob_fuwu" })
+            {
+                s.Run("click SetUPUI/btn_" + panel.Substring(4));
+                Assert.NotNull(s.Find("SetUPUI/" + panel));
+                s.Run("click SetUPUI/" + panel + "/btn_close");
+                s.Run("wait 0.1");
+                Assert.Null(s.Find("SetUPUI/" + panel));
+            }
+            s.Run("click SetUPUI/btn_close");
+            // From the game: exit asks first, then goes back to the menu.
+            s.Run("click " + Menu + "/btn_enterGame");
+            Assert.True(s.WaitFor("MainGame/btn_setUp"));
+            s.Run("wait 2");
+            s.Run("click MainGame/btn_setUp");
+            s.Run("click SetUPUI/exitGame");
+            Assert.NotNull(s.Find("MainGame"));
+            s.Run("click SetUPUI/confirmPanel/btn_confirmExit");
+            Assert.True(s.WaitUntil(() => s.Find("MainGame") == null && s.Find(Menu + "/btn_setup") != null), s.Show());
+
+            Restart(s);
+            Assert.Equal(0f, AudioController.Instance.PlayerBGMVolume);
+            Assert.Equal(0f, AudioController.Instance.SoundEffectVolume);
+            s.Run("click " + Menu + "/btn_setup");
+            Assert.Contains("SetUPUI/bgmToggle [off]", s.Show());
+            Assert.Contains("SetUPUI/soundToggle [off]", s.Show());
+        }
+
+        [Fact]
+        public void J13_UnlockedSkinsShowcasedWatchedEquippedAndKeptAfterRestart()
+        {
+            const string list = Menu + "/CatSkinUI/skinRoot/skinItem(Clone)";
+            using var s = NewPlayer(fixture.NewGame());
+            Assert.Null(s.Find(Menu + "/NewSkinTips/tips"));
+            // Progress the server holds: one win (skin 2) and three tries (skin 3).
+            MainGameData.Instance.PassNum = 1;
+            MainGameData.Instance.TryNum = 3;
+            s.Run("wait 0.5");
+            Restart(s);
+            Assert.NotNull(s.Find(Menu + "/NewSkinTips/tips"));
+
+            s.Run("click " + Menu + "/btn_skin");
+            s.Run("wait 1");
+            var show = s.Show();
+            Assert.Contains(list + "#2/icon <cat_2>\n", show.Replace("\r", ""));
+            Assert.Contains(list + "#4/icon <cat_4> (grey)", show);
+            Assert.NotNull(s.Find(list + "#2/gob_newTips"));
+            Assert.NotNull(s.Find(Menu + "/NewCatShowUI/skinTrans/Cat_2(Clone)"));
+            s.Run("click " + Menu + "/NewCatShowUI/btn_next");
+            s.Run("wait 1.2");
+            Assert.NotNull(s.Find(Menu + "/NewCatShowUI/skinTrans/Cat_3(Clone)"));
+            s.Run("click " + Menu + "/NewCatShowUI/btn_next");
+            Assert.Null(s.Find(Menu + "/NewCatShowUI"));
+            Assert.Equal((1L << 2) | (1L << 3), ServerPlayer().GetProperty("conditions").GetProperty("1:8").GetInt64());
+
+            // A locked skin's detail: task text and progress, no use button.
+            s.Run("click " + list + "#4/btn_open");
+            Assert.Equal("0/1", Text(s, Menu + "/SkinDetailUI/missionProgress"));
+            Assert.Null(s.Find(Menu + "/SkinDetailUI/btn_use"));
+            s.Run("click " + list + "#3/btn_open");
+            Assert.Null(s.Find(list + "#3/gob_newTips"));
+            s.Run("click " + Menu + "/SkinDetailUI/btn_use");
+            s.Run("wait 1");
+            Assert.NotNull(s.Find(list + "#3/gob_using"));
+            Assert.Null(s.Find(list + "/gob_using"));
+            Assert.NotNull(s.Find(Menu + "/RankListUI/currentRankList/trans/Cat_3(Clone)"));
+            var player = ServerPlayer();
+            Assert.Equal(3, player.GetProperty("skin").GetInt32());
+            Assert.True((player.GetProperty("conditions").GetProperty("1:7").GetInt64() & (1L << 3)) != 0);
+
+            Restart(s);
+            Assert.Equal(3, MainGameData.Instance.CurrentSkin);
+            s.Run("click " + Menu + "/btn_skin");
+            Assert.NotNull(s.Find(list + "#3/gob_using"));
+        }
+
+        [Fact]
+        public void J14_NameCardShowsPlayerBindsGuestAndRenames()
+        {
+            const string card = Menu + "/NameCardUI";
+            using var s = NewPlayer(fixture.NewGame(), guest: true);
+            s.Run("click " + Menu + "/btn_nameCard");
+            s.Run("wait 1.5");
+            Assert.Equal("North Woods", Text(s, card + "/contientNameText"));
+            Assert.EndsWith("continent_1", s.Find(card + "/map").GetComponent<Image>().sprite.name);
+            Assert.NotNull(s.Find(card + "/icon").GetComponent<RawImage>().texture);
+            Assert.Equal(ServerPlayer().GetProperty("name").GetString(), Text(s, card + "/nameText"));
+            Assert.Equal("Tries today: 0", Text(s, card + "/tryNumToday"));
+            Assert.Equal("Wins today: 0", Text(s, card + "/passNumToday"));
+            Assert.Equal("Best time: 00:00:00", Text(s, card + "/passTimeToday"));
+            Assert.Equal("World rank: 999999999+", Text(s, card + "/worldRankNow"));
+            var left = TimeSpan.Parse(Text(s, card + "/bestText").Replace("Reset in ", ""));
+            Assert.InRange((MainGameData.Instance.RefreshTime - NetManager.ServerTime - left).Duration().TotalSeconds, 0, 3);
+
+            // Guest: the bind button binds a WeChat account and goes away.
+            s.Run("click " + card + "/btn_rename");
+            Assert.True(s.WaitUntil(() => s.Find(card + "/btn_rename") == null, 5));
+            using (var http = new HttpClient())
+            {
+                var accounts = JsonDocument.Parse(http.GetStringAsync(fixture.Server.BaseUrl + "/_debug/accounts").Result).RootElement;
+                var mine = accounts.EnumerateArray().Single(a => a.GetProperty("Id").GetString() == MainGameData.Instance.Uuid);
+                Assert.Contains(mine.GetProperty("auths").EnumerateArray(), a => a.GetProperty("platform").GetString() == "wechat");
+            }
+
+            s.Run("click " + card + "/btn_openRename");
+            Assert.Equal(MainGameData.Instance.PlayerName, s.Find(card + "/RenameUI/inputField").GetComponent<InputField>().text);
+            s.Run("click " + card + "/RenameUI/btn_random");
+            s.Run("wait 0.5");
+            Assert.NotEqual(MainGameData.Instance.PlayerName, s.Find(card + "/RenameUI/inputField").GetComponent<InputField>().text);
+            s.Run("type " + card + "/RenameUI/inputField 改名的猫");
+            s.Run("click " + card + "/RenameUI/btn_confirm");
+            s.Run("wait 0.5");
+            Assert.Null(s.Find(card + "/RenameUI"));
+            Assert.Equal("改名的猫", Text(s, card + "/nameText"));
+            Assert.Equal("改名的猫", ServerPlayer().GetProperty("name").GetString());
+        }
+    }
+}
