@@ -156,9 +156,8 @@ public class MainGameData : SingleTonBase<MainGameData>
     {
         get
         {
-            // A non-empty NickName always wins over the stored name, so the change event can
-            // announce a name the getter does not return.
-            if (!string.IsNullOrEmpty(NickName))
+            // The character's own name, or the account's nickname before it has one.
+            if (string.IsNullOrEmpty(playerName))
                 return NickName;
             return playerName;
 
@@ -646,31 +645,29 @@ public class MainGameData : SingleTonBase<MainGameData>
         // Skin 0 from the server is treated as the default skin 1, as in the rank entries.
         if (currentSkin == 0) currentSkin = 1;
         PassTimeBest = charactor.Profile.TimeSpentInVictory;
-        // Shared counter for the parallel requests: 2 condition queries, 15 continent queries and
-        // 1 world query give 18 calls, so the callback fires on the 9th, before all have returned,
-        // and only once.
+        // Shared counter for the parallel requests: 2 condition queries, 16 continent queries and
+        // 1 world query give 19 calls, so the callback fires once all have returned.
         int progress = 0;
         SendConditionQuery(ConditionType.Day, () =>
         {
             progress++;
-            if (progress == 9)
+            if (progress == 19)
                 callback?.Invoke();
         });
         SendConditionQuery(ConditionType.Dur, () =>
         {
             progress++;
-            if (progress == 9)
+            if (progress == 19)
                 callback?.Invoke();
         });
         ConinentRankQuerry(() =>
         {
-            // Continent ids 1 to 15 are queried here, while RefreshRankList goes up to 16.
-            for (int i = 1; i < 16; i++)
+            for (int i = 1; i < 17; i++)
             {
                 ContinentTimeSpendRankQuerry(i, () =>
                 {
                     progress++;
-                    if (progress == 9)
+                    if (progress == 19)
                         callback?.Invoke();
                 });
             }
@@ -678,7 +675,7 @@ public class MainGameData : SingleTonBase<MainGameData>
         TimeSpendRankQuerry(() =>
         {
             progress++;
-            if (progress == 9)
+            if (progress == 19)
                 callback?.Invoke();
         });
 
@@ -699,8 +696,7 @@ public class MainGameData : SingleTonBase<MainGameData>
     public event Action OnRankListChanged;
     public void RefreshRankList(Action callback = null)
     {
-        // The counter reaches 7 well before all 17 replies, so listeners and callback run once, on
-        // partial data.
+        // Listeners and callback run once, when all 17 replies are in.
         int progress = 0;
         refreshRankListTime = UnityEngine.Time.time;
         ConinentRankQuerry(() =>
@@ -710,7 +706,7 @@ public class MainGameData : SingleTonBase<MainGameData>
                 ContinentTimeSpendRankQuerry(i, () =>
                 {
                     progress++;
-                    if (progress == 7)
+                    if (progress == 17)
                     {
                         OnRankListChanged?.Invoke();
                         callback?.Invoke();
@@ -721,7 +717,7 @@ public class MainGameData : SingleTonBase<MainGameData>
         TimeSpendRankQuerry(() =>
         {
             progress++;
-            if (progress == 7)
+            if (progress == 17)
             {
                 OnRankListChanged?.Invoke();
                 callback?.Invoke();

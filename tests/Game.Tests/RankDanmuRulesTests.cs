@@ -30,7 +30,7 @@ namespace Game.Tests
             // A missing continent that gets clears joins the board; the rest move down without gaps.
             OtherPlayers.Add(fixture.Server, "Jon", 16, 3, 45);
             MainGameData.Instance.RefreshRankList();
-            Assert.True(s.WaitUntil(() => ranks[1].id == 16, 3));
+            Assert.True(OtherPlayers.Within(s, () => ranks[1].id == 16, 5));
             s.Run("wait 0.5");
             Assert.Equal(new[] { 3, 16, 7, 1, 12, 2, 4, 5, 6, 8, 9, 10, 11, 13, 14, 15 }, ranks.Select(r => r.id));
             Assert.Equal(Enumerable.Range(1, 16), ranks.Select(r => r.rank));
@@ -42,13 +42,13 @@ namespace Game.Tests
             var server = fixture.Server;
             using var s = fixture.NewGame();
             PlayHelper.ToMenu(s);
-            Assert.True(s.WaitUntil(() => OtherPlayers.Chat(server, "ping") == 1, 5)); // on by default
+            Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(server, "ping") == 1, 10)); // on by default
 
             s.Run("click " + Menu + "/btn_danmu");
             s.Run("toggle " + Menu + "/DanmuUI/openToggle off");
             Assert.NotNull(s.Find(Menu + "/DanmuUI/gob_off"));
             Assert.Equal(0, PlayerPrefs.GetInt("isDanmuOpen", 1));
-            Assert.True(s.WaitUntil(() => OtherPlayers.Chat(server, "ping") == 0, 5));
+            Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(server, "ping") == 0, 5));
 
             // Off holds after a restart: no socket, even after the retry time.
             s.Start();
@@ -61,8 +61,8 @@ namespace Game.Tests
             s.Run("toggle " + Menu + "/DanmuUI/openToggle on");
             Assert.Null(s.Find(Menu + "/DanmuUI/gob_off"));
             Assert.Equal(1, PlayerPrefs.GetInt("isDanmuOpen", 0));
-            Assert.True(s.WaitUntil(() => OtherPlayers.Chat(server, "back on") == 1, 5));
-            Assert.True(s.WaitFor(Menu + "/DanmuManager/rTrans/danmuText(Clone)", 2));
+            Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(server, "back on") == 1, 5));
+            Assert.True(OtherPlayers.Within(s, () => s.Find(Menu + "/DanmuManager/rTrans/danmuText(Clone)") != null, 5));
         }
     }
 }

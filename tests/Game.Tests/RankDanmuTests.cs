@@ -55,6 +55,14 @@ namespace Game.Tests
             return JsonDocument.Parse(res).RootElement.GetProperty("data").GetInt32();
         }
 
+        // Runs frames until the condition holds or real seconds pass (web requests and sockets run on real time).
+        public static bool Within(GameSession s, Func<bool> condition, double seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition() && DateTime.UtcNow < until) s.Run("wait 0.05");
+            return condition();
+        }
+
         public static string ChatLog(StandInServer server) { return Http.GetStringAsync(server.BaseUrl + "/_debug/chat").Result; }
     }
 
@@ -108,7 +116,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Cat_1(Clone)" }, Cats(page));
             var badge = Active(page).Select(c => c.GetComponent<ControyItem>()).Single(c => c != null);
             string portrait = Path.GetFileName(ModelDataManager.Instance.GetModelData(CountryDataManager.Instance.GetCountryData(1).icon).model);
-            Assert.True(s.WaitUntil(() => badge.icon.texture != null && badge.icon.texture.name != portrait, 3));
+            Assert.True(OtherPlayers.Within(s, () => badge.icon.texture != null && badge.icon.texture.name != portrait, 5));
 
             // Arrows: back to Snow Land (Ann wears skin 2, no avatars: the portrait), then forward again.
             s.Run("click " + Menu + "/RankListUI/btn_move_right");
@@ -166,28 +174,29 @@ namespace Game.Tests
             using var other = new NikitaTrubkin.StompClient.StompWebsocketClient(fixture.Server.BaseUrl.Replace("http", "ws") + "/api/stomp");
             other.Connect(new Dictionary<string, string>());
             other.Subscribe<string>("/topic/" + QUAVENOR.Framework.GameVersion.App + "/danmu", new Dictionary<string, string>(), (o, m) => heard.Add(m));
-            Assert.True(s.WaitUntil(() => OtherPlayers.Chat(fixture.Server, "hi") >= 2, 5));
+            Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(fixture.Server, "hi") >= 2, 10));
 
             // The danmu ad plays through, then the line goes out on the topic.
             int calls = TalkingDataSDK.Calls.Count;
             s.Run("type " + Menu + "/DanmuUI/inputField hello cats");
             s.Run("click " + Menu + "/DanmuUI/btn_send");
-            Assert.True(s.WaitUntil(() => heard.Any(m => m.Contains("hello cats")), 5));
+            Assert.True(OtherPlayers.Within(s, () => heard.Any(m => m.Contains("hello cats")), 10));
             Assert.Contains(TalkingDataSDK.Calls.Skip(calls), c => c.Contains("广告：弹幕"));
             Assert.Null(s.Find(Menu + "/DanmuUI"));
-            Assert.Contains("\"rName\":\"" + MainGameData.Instance.PlayerName + "\"", heard.Last());
+            Assert.Contains("\"rName\":\"" + MainGameData.Instance.PlayerName + "\"", heard.Last(m => m.Contains("hello cats")));
 
             // Once the player's socket is back (the ad turned danmu off and on), a line on the topic scrolls.
-            string line = Menu + "/DanmuManager/rTrans/danmuText(Clone)";
-            Assert.True(s.WaitUntil(() => OtherPlayers.Chat(fixture.Server, "welcome") >= 2, 5));
-            Assert.True(s.WaitUntil(() => s.Find(line)?.GetComponent<Text>().text == "Eve：welcome", 3));
-            var text = s.Find(line).transform;
+            var lines = s.Find(Menu + "/DanmuManager/rTrans").transform;
+            Func<Transform> welcome = () => Active(lines).FirstOrDefault(t => t.GetComponent<Text>().text == "Eve：welcome");
+            Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(fixture.Server, "welcome") >= 2, 10));
+            Assert.True(OtherPlayers.Within(s, () => welcome() != null, 5));
+            var text = welcome();
             float x = text.localPosition.x;
             s.Run("wait 1");
             Assert.True(text.localPosition.x < x - 100);
             // Off the left edge after 5 s, back in the pool.
             s.Run("wait 4.5");
-            Assert.Null(s.Find(line));
+            Assert.False(text.gameObject.activeSelf);
         }
     }
 }
