@@ -1,4 +1,3 @@
-using System.Net.Http;
 using AndroidStandIns;
 using Game.Tests.Support;
 using Xunit;
@@ -14,32 +13,11 @@ namespace Game.Tests
 
         public CreationTests(GameFixture fixture) { this.fixture = fixture; }
 
-        // Consent, WeChat login and the real-name check of a fresh account, up to the continent list.
-        private static void LogInNew(GameSession s)
-        {
-            Assert.True(s.WaitFor("Logo/Gerenxinxi/agreeToggle"));
-            s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
-            s.Run("click Logo/Gerenxinxi/btn_agree");
-            Assert.True(s.WaitFor("Logo/btn_wechat"));
-            s.Run("click Logo/btn_wechat");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
-            s.Run("type Logo/IdCardVerifyUI/name_input Zhang San");
-            s.Run("type Logo/IdCardVerifyUI/idcard_input 11010519491231002X");
-            s.Run("click Logo/IdCardVerifyUI/btn_confirm");
-            Assert.True(s.WaitFor(Create + "continentList/continent_3"));
-        }
-
-        private static string Players(GameSession s)
-        {
-            using var http = new HttpClient();
-            return http.GetStringAsync(s.Server.BaseUrl + "/_debug/players").Result;
-        }
-
         [Fact]
         public void J05_ContinentPick_CreatesCharacterAndOpensMenu()
         {
             using var s = fixture.NewGame();
-            LogInNew(s);
+            PlayHelper.ToContinents(s);
             // The create registers a guest profile (the login's own OnRegister is a WeChat one).
             int registers = TalkingDataSDK.Calls.Count(c => c.StartsWith("OnRegister:") && c.Contains("|ANONYMOUS|"));
             int tracked = PangleRangersAppLogManager.Records.Count(c => c.StartsWith("SetEvent register"));
@@ -50,7 +28,7 @@ namespace Game.Tests
             Assert.True(s.WaitFor("MainSceneUI/currentRankText"));
             Assert.Null(s.Find("ContinentSelectUI"));
             Assert.Equal(3, MainGameData.Instance.Continent);
-            Assert.Contains("\"continent\":3,\"country\":0", Players(s));
+            Assert.Contains("\"continent\":3,\"country\":0", s.Server.DebugText("players"));
             Assert.Equal(registers + 1, TalkingDataSDK.Calls.Count(c => c.StartsWith("OnRegister:") && c.Contains("|ANONYMOUS|")));
             Assert.Equal(tracked + 1, PangleRangersAppLogManager.Records.Count(c => c.StartsWith("SetEvent register")));
         }
@@ -59,7 +37,7 @@ namespace Game.Tests
         public void J05_NamingPath_CreatesWithTypedNameAndCountry()
         {
             using var s = fixture.NewGame();
-            LogInNew(s);
+            PlayHelper.ToContinents(s);
             Assert.True(s.WaitUntil(() => s.Find(Name + "inputField").GetComponent<UnityEngine.UI.InputField>().text != ""));
             // The continent choice as the continent toggle stores it (the toggle itself also creates at once).
             MainGameData.Instance.Continent = 3;

@@ -1,9 +1,7 @@
-using System.Net.Http;
-using System.Text.Json;
 using Game.Tests.Support;
-using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Support.PlayHelper;
 
 namespace Game.Tests
 {
@@ -15,25 +13,6 @@ namespace Game.Tests
 
         public MenuScreensTests(GameFixture fixture) { this.fixture = fixture; }
 
-        // A new player: consent, sign in (WeChat, or the scene's guest button), identity check, continent.
-        private static GameSession NewPlayer(GameSession s, bool guest = false)
-        {
-            s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
-            s.Run("click Logo/Gerenxinxi/btn_agree");
-            Assert.True(s.WaitFor("Logo/btn_wechat"));
-            if (guest) GameObject.Find("Logo").transform.Find("btn_guest").GetComponent<Button>().onClick.Invoke();
-            else s.Run("click Logo/btn_wechat");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
-            s.Run("type Logo/IdCardVerifyUI/name_input 张三");
-            s.Run("type Logo/IdCardVerifyUI/idcard_input 11010519491231002X");
-            s.Run("click Logo/IdCardVerifyUI/btn_confirm");
-            Assert.True(s.WaitFor("ContinentSelectUI/continentList/continent_1"));
-            s.Run("toggle ContinentSelectUI/continentList/continent_1 on");
-            Assert.True(s.WaitFor(Menu + "/btn_skin"));
-            s.Run("wait 1");
-            return s;
-        }
-
         private static void Restart(GameSession s)
         {
             s.Start();
@@ -41,22 +20,11 @@ namespace Game.Tests
             s.Run("wait 1");
         }
 
-        private JsonElement ServerPlayer()
-        {
-            using var http = new HttpClient();
-            var doc = JsonDocument.Parse(http.GetStringAsync(fixture.Server.BaseUrl + "/_debug/players").Result);
-            var id = NetManager.Instance.CharId;
-            foreach (var p in doc.RootElement.GetProperty("players").EnumerateArray())
-                if (p.GetProperty("id").GetString() == id) return p.Clone();
-            throw new Xunit.Sdk.XunitException("player not on the server: " + id);
-        }
-
-        private static string Text(GameSession s, string path) { return s.Find(path).GetComponent<Text>().text; }
-
         [Fact]
         public void J12_SettingsTogglesSurviveRestartAndExitReturnsToMenu()
         {
-            using var s = NewPlayer(fixture.NewGame());
+            using var s = ToMenu(fixture.NewGame());
+            s.Run("wait 1");
             s.Run("click " + Menu + "/btn_setup");
             s.Run("toggle SetUPUI/bgmToggle off");
             s.Run("toggle SetUPUI/soundToggle off");
@@ -93,7 +61,8 @@ namespace Game.Tests
         public void J13_UnlockedSkinsShowcasedWatchedEquippedAndKeptAfterRestart()
         {
             const string list = Menu + "/CatSkinUI/skinRoot/skinItem(Clone)";
-            using var s = NewPlayer(fixture.NewGame());
+            using var s = ToMenu(fixture.NewGame());
+            s.Run("wait 1");
             Assert.Null(s.Find(Menu + "/NewSkinTips/tips"));
             // Progress the server holds: one win (skin 2) and three tries (skin 3).
             MainGameData.Instance.PassNum = 1;
@@ -114,11 +83,11 @@ namespace Game.Tests
             Assert.NotNull(s.Find(Menu + "/NewCatShowUI/skinTrans/Cat_3(Clone)"));
             s.Run("click " + Menu + "/NewCatShowUI/btn_next");
             Assert.Null(s.Find(Menu + "/NewCatShowUI"));
-            Assert.Equal((1L << 2) | (1L << 3), ServerPlayer().GetProperty("conditions").GetProperty("1:8").GetInt64());
+            Assert.Equal((1L << 2) | (1L << 3), s.ServerView().me.GetProperty("conditions").GetProperty("1:8").GetInt64());
 
             // A locked skin's detail: task text and progress, no use button.
             s.Run("click " + list + "#4/btn_open");
-            Assert.Equal("0/1", Text(s, Menu + "/SkinDetailUI/missionProgress"));
+            Assert.Equal("0/1", s.Text(Menu + "/SkinDetailUI/missionProgress"));
             Assert.Null(s.Find(Menu + "/SkinDetailUI/btn_use"));
             s.Run("click " + list + "#3/btn_open");
             Assert.Null(s.Find(list + "#3/gob_newTips"));
@@ -127,7 +96,7 @@ namespace Game.Tests
             Assert.NotNull(s.Find(list + "#3/gob_using"));
             Assert.Null(s.Find(list + "/gob_using"));
             Assert.NotNull(s.Find(Menu + "/RankListUI/currentRankList/trans/Cat_3(Clone)"));
-            var player = ServerPlayer();
+            var player = s.ServerView().me;
             Assert.Equal(3, player.GetProperty("skin").GetInt32());
             Assert.True((player.GetProperty("conditions").GetProperty("1:7").GetInt64() & (1L << 3)) != 0);
 
@@ -141,29 +110,25 @@ namespace Game.Tests
         public void J14_NameCardShowsPlayerBindsGuestAndRenames()
         {
             const string card = Menu + "/NameCardUI";
-            using var s = NewPlayer(fixture.NewGame(), guest: true);
+            using var s = ToMenu(fixture.NewGame(), guest: true);
+            s.Run("wait 1");
             s.Run("click " + Menu + "/btn_nameCard");
             s.Run("wait 1.5");
-            Assert.Equal("North Woods", Text(s, card + "/contientNameText"));
+            Assert.Equal("North Woods", s.Text(card + "/contientNameText"));
             Assert.EndsWith("continent_1", s.Find(card + "/map").GetComponent<Image>().sprite.name);
             Assert.NotNull(s.Find(card + "/icon").GetComponent<RawImage>().texture);
-            Assert.Equal(ServerPlayer().GetProperty("name").GetString(), Text(s, card + "/nameText"));
-            Assert.Equal("Tries today: 0", Text(s, card + "/tryNumToday"));
-            Assert.Equal("Wins today: 0", Text(s, card + "/passNumToday"));
-            Assert.Equal("Best time: 00:00:00", Text(s, card + "/passTimeToday"));
-            Assert.Equal("World rank: 999999999+", Text(s, card + "/worldRankNow"));
-            var left = TimeSpan.Parse(Text(s, card + "/bestText").Replace("Reset in ", ""));
+            Assert.Equal(s.ServerView().me.GetProperty("name").GetString(), s.Text(card + "/nameText"));
+            Assert.Equal("Tries today: 0", s.Text(card + "/tryNumToday"));
+            Assert.Equal("Wins today: 0", s.Text(card + "/passNumToday"));
+            Assert.Equal("Best time: 00:00:00", s.Text(card + "/passTimeToday"));
+            Assert.Equal("World rank: 999999999+", s.Text(card + "/worldRankNow"));
+            var left = TimeSpan.Parse(s.Text(card + "/bestText").Replace("Reset in ", ""));
             Assert.InRange((MainGameData.Instance.RefreshTime - NetManager.ServerTime - left).Duration().TotalSeconds, 0, 3);
 
             // Guest: the bind button binds a WeChat account and goes away.
             s.Run("click " + card + "/btn_rename");
             Assert.True(s.WaitUntil(() => s.Find(card + "/btn_rename") == null, 5));
-            using (var http = new HttpClient())
-            {
-                var accounts = JsonDocument.Parse(http.GetStringAsync(fixture.Server.BaseUrl + "/_debug/accounts").Result).RootElement;
-                var mine = accounts.EnumerateArray().Single(a => a.GetProperty("Id").GetString() == MainGameData.Instance.Uuid);
-                Assert.Contains(mine.GetProperty("auths").EnumerateArray(), a => a.GetProperty("platform").GetString() == "wechat");
-            }
+            Assert.Contains(s.Server.Account(MainGameData.Instance.Uuid).GetProperty("auths").EnumerateArray(), a => a.GetProperty("platform").GetString() == "wechat");
 
             s.Run("click " + card + "/btn_openRename");
             Assert.Equal(MainGameData.Instance.PlayerName, s.Find(card + "/RenameUI/inputField").GetComponent<InputField>().text);
@@ -174,8 +139,8 @@ namespace Game.Tests
             s.Run("click " + card + "/RenameUI/btn_confirm");
             s.Run("wait 0.5");
             Assert.Null(s.Find(card + "/RenameUI"));
-            Assert.Equal("改名的猫", Text(s, card + "/nameText"));
-            Assert.Equal("改名的猫", ServerPlayer().GetProperty("name").GetString());
+            Assert.Equal("改名的猫", s.Text(card + "/nameText"));
+            Assert.Equal("改名的猫", s.ServerView().me.GetProperty("name").GetString());
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
 
         private static bool Grey(GameSession s, CardBase c)
         {
-            return s.Show().Split('\n').First(l => l.StartsWith(HostShell.PathOf(c.transform) + "/card ")).Contains("(grey)");
+            return s.Line(HostShell.PathOf(c.transform) + "/card").Contains("(grey)");
         }
 
         [Fact]
@@ -116,11 +116,7 @@ namespace Game.Tests
             using var s = fixture.NewGame();
             EnterGame(s);
             long passes = MainGameData.Instance.PassNum;
-            for (int i = 0; i < 30 && Board.cards.Count + Tray().Count > 0; i++)
-            {
-                s.WaitUntil(() => FreeCards().Count > 0, 2);
-                Pick(s, Choose(false));
-            }
+            ClearStage(s);
             Assert.Null(s.Find(WinScreen));
             Assert.Equal(passes, MainGameData.Instance.PassNum);
             // Stage 2 slides in: Level1_2's 18 cards with stage 2's item types.

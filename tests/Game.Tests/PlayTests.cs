@@ -1,5 +1,3 @@
-using System.Net.Http;
-using System.Text.Json;
 using Game.Tests.Support;
 using Xunit;
 using static Game.Tests.Support.PlayHelper;
@@ -13,13 +11,9 @@ namespace Game.Tests
         public PlayTests(GameFixture fixture) { this.fixture = fixture; }
 
         /// <summary>This player's condition counter on the server ("type:param", e.g. "1:3" = temp tool uses).</summary>
-        private long ServerCounter(GameSession s, string key)
+        private static long ServerCounter(GameSession s, string key)
         {
-            using var http = new HttpClient();
-            s.WaitUntil(() => false, 0.2f);
-            var doc = JsonDocument.Parse(http.GetStringAsync(s.Server.BaseUrl + "/_debug/players").Result);
-            var me = doc.RootElement.GetProperty("players").EnumerateArray().First(p => p.GetProperty("id").GetString() == MainGameData.Instance.playerID);
-            return me.GetProperty("conditions").TryGetProperty(key, out var v) ? v.GetInt64() : 0;
+            return s.ServerView().me.GetProperty("conditions").TryGetProperty(key, out var v) ? v.GetInt64() : 0;
         }
 
         [Fact]
@@ -31,7 +25,7 @@ namespace Game.Tests
             Assert.Equal(12, Board.cards.Count);
             Assert.All(Board.cards.GroupBy(c => c.CardType), g => Assert.Equal(0, g.Count() % 3));
             var covered = Board.cards.First(c => c.parentCards.Count > 0);
-            Assert.Contains("(grey)", s.Run("show").Split('\n').First(l => l.StartsWith(HostShell.PathOf(covered.transform) + "/card ")));
+            Assert.Contains("(grey)", s.Line(HostShell.PathOf(covered.transform) + "/card"));
             Pick(s, covered);
             Assert.Empty(Tray());
             s.Run("wait 1");
@@ -40,10 +34,10 @@ namespace Game.Tests
             Assert.NotNull(s.Find("SetUPUI"));
             s.Run("click SetUPUI/btn_close");
 
-            int stage2Cards = 0;
             s.WaitUntil(() => false, 0.1f);
-            Assert.True(PlayUntilStage2(s, ref stage2Cards));
-            Assert.Equal(18, stage2Cards);
+            ClearStage(s);
+            Assert.True(s.WaitUntil(() => Ready() && Board.cards.Count > 0, 10));
+            Assert.Equal(18, Board.cards.Count);
             Assert.True(PlayToWin(s), "stage 2 cleared: win screen");
             Assert.Equal(1, ServerCounter(s, "1:1"));
             Assert.Equal(1, ServerCounter(s, "2:10"));
@@ -55,12 +49,6 @@ namespace Game.Tests
             s.WaitUntil(() => UnityEngine.Time.unscaledTime > 10.5f, 12);
         }
 
-        // Takes a tool's offer (share or ad as expected) and waits until the tool shows ready to use.
-        private static bool Unlock(GameSession s, string tool, string use, bool expectShare)
-        {
-            return PlayHelper.Unlock(s, tool, expectShare) && s.Find("MainGame/MainUI/" + use) != null;
-        }
-
         [Fact]
         public void J08_ToolsUnlockByShareThenAdAndWorkOncePerRound()
         {
@@ -69,7 +57,7 @@ namespace Game.Tests
             // Undo (share 1): the last pick goes back to the layout.
             var first = Choose(true);
             Pick(s, first);
-            Assert.True(Unlock(s, "btn_moveBackCard", "use_move", true));
+            Assert.True(Unlock(s, "btn_moveBackCard", true));
             s.Run("click MainGame/MainUI/btn_moveBackCard");
             Assert.Empty(Tray());
             Assert.Contains(first, Board.cards);
@@ -77,13 +65,13 @@ namespace Game.Tests
             // Temp slots (share 2): the tray's cards go to the three slots.
             for (int i = 0; i < 3; i++) { s.WaitUntil(() => FreeCards().Count > 0, 2); Pick(s, Choose(true)); }
             var parked = Tray().ToList();
-            Assert.True(Unlock(s, "btn_tempCard", "use_temp", true));
+            Assert.True(Unlock(s, "btn_tempCard", true));
             s.Run("click MainGame/MainUI/btn_tempCard");
             Assert.Empty(Tray());
             Assert.Equal(parked.ToHashSet(), Board.tempCards);
             // Shuffle (share 3): the layout's types change places, each type's count kept.
             var counts = string.Join(",", Board.cards.Select(c => c.CardType).OrderBy(t => t));
-            Assert.True(Unlock(s, "btn_shuffleCards", "use_shuffle", true));
+            Assert.True(Unlock(s, "btn_shuffleCards", true));
             s.Run("click MainGame/MainUI/btn_shuffleCards");
             s.Run("wait 2.5");
             Assert.Equal(counts, string.Join(",", Board.cards.Select(c => c.CardType).OrderBy(t => t)));
@@ -95,11 +83,10 @@ namespace Game.Tests
             s.Run("click SetUPUI/exitGame");
             s.Run("click SetUPUI/confirmPanel/btn_confirmExit");
             Assert.True(s.WaitFor("MainSceneUI/btn_enterGame") && Settled(s));
-            s.Run("click MainSceneUI/btn_enterGame");
-            Assert.True(s.WaitUntil(Ready) && Settled(s));
+            EnterGame(s, fromMenu: true);
             Pick(s, Choose(true));
             LetAdLoad(s);
-            Assert.True(Unlock(s, "btn_tempCard", "use_temp", false));
+            Assert.True(Unlock(s, "btn_tempCard", false));
             s.Run("click MainGame/MainUI/btn_tempCard");
             Assert.Single(Board.tempCards);
             Assert.Equal(2, ServerCounter(s, "1:3"));
@@ -131,19 +118,6 @@ namespace Game.Tests
             s.Run("click " + AdOffer + "/btn_cancleAd");
             Assert.True(s.WaitFor(FailScreen, 2));
             Assert.Empty(Board.tempCards);
-        }
-
-        // Clears stage 1 by the clearing strategy until stage 2 is laid out; counts its cards.
-        private static bool PlayUntilStage2(GameSession s, ref int cards)
-        {
-            for (int i = 0; i < 40 && Tray().Count + Board.cards.Count > 0; i++)
-            {
-                s.WaitUntil(() => Ready() && FreeCards().Count > 0, 5);
-                Pick(s, Choose(false));
-            }
-            bool laid = s.WaitUntil(() => Ready() && Board.cards.Count > 0, 10);
-            cards = Board.cards.Count;
-            return laid;
         }
     }
 }

@@ -62,8 +62,6 @@ namespace Game.Tests
             while (!condition() && DateTime.UtcNow < until) s.Run("wait 0.05");
             return condition();
         }
-
-        public static string ChatLog(StandInServer server) { return Http.GetStringAsync(server.BaseUrl + "/_debug/chat").Result; }
     }
 
     /// <summary>J15 rankings and podium, J16 danmu, through the host's scene and the stand-in server.</summary>
@@ -137,15 +135,15 @@ namespace Game.Tests
 
             // A tap on a cat: the player's detail.
             s.Run("click " + HostShell.PathOf(Active(page.Find("trans")).Single()));
-            Assert.Equal("Dee", s.Find(Menu + "/RoleDetailUI/nameText").GetComponent<Text>().text);
-            Assert.Equal("00:01:10", s.Find(Menu + "/RoleDetailUI/passTimeText").GetComponent<Text>().text);
+            Assert.Equal("Dee", s.Text(Menu + "/RoleDetailUI/nameText"));
+            Assert.Equal("00:01:10", s.Text(Menu + "/RoleDetailUI/passTimeText"));
 
             // The podium: the world's three best times with their skins; a tap opens the detail.
             Assert.Equal(new[] { "Cat_1(Clone)", "Cat_2(Clone)", "Cat_1(Clone)" },
                 new[] { "no1", "no2", "no3" }.Select(n => Active(s.Find(Menu + "/ChampShow/" + n).transform).Single().name));
             s.Run("click " + Menu + "/ChampShow/no2/Cat_2(Clone)");
-            Assert.Equal("Ann", s.Find(Menu + "/ChampDetailUI/nameText").GetComponent<Text>().text);
-            Assert.Equal("Snow Land", s.Find(Menu + "/ChampDetailUI/rankText").GetComponent<Text>().text);
+            Assert.Equal("Ann", s.Text(Menu + "/ChampDetailUI/nameText"));
+            Assert.Equal("Snow Land", s.Text(Menu + "/ChampDetailUI/rankText"));
 
             // A wider menu: the page stays square at its width and the camera zooms with it.
             ((RectTransform)s.Find(Menu).transform).sizeDelta = new Vector2(1200, 1920);
@@ -161,12 +159,12 @@ namespace Game.Tests
             PlayHelper.ToMenu(s);
             s.Run("wait 11"); // the ad manager preloads an ad after 10 s
             s.Run("click " + Menu + "/btn_danmu");
-            string before = OtherPlayers.ChatLog(fixture.Server);
+            string before = fixture.Server.DebugText("chat");
 
             // An empty text sends nothing.
             s.Run("click " + Menu + "/DanmuUI/btn_send");
             s.Run("wait 1");
-            Assert.Equal(before, OtherPlayers.ChatLog(fixture.Server));
+            Assert.Equal(before, fixture.Server.DebugText("chat"));
             Assert.NotNull(s.Find(Menu + "/DanmuUI"));
 
             // Another screen on the topic, through the same STOMP client.

@@ -1,10 +1,7 @@
-using System.Net.Http;
-using System.Text.Json;
 using AndroidStandIns;
 using Game.Tests.Support;
 using QUAVENOR.Framework;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -16,39 +13,16 @@ namespace Game.Tests
 
         public SdkJobsTests(GameFixture fixture) { this.fixture = fixture; }
 
-        private static JsonElement Reports(StandInServer server)
-        {
-            using var http = new HttpClient();
-            return JsonDocument.Parse(http.GetStringAsync(server.BaseUrl + "/_debug/reports").Result).RootElement.Clone();
-        }
-
         private static bool Has(List<string> list, string start)
         {
             lock (list) return list.Exists(x => x.StartsWith(start, StringComparison.Ordinal));
         }
 
-        private static void Consent(GameSession s)
-        {
-            Assert.True(s.WaitFor("Logo/Gerenxinxi/agreeToggle"));
-            s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
-            s.Run("click Logo/Gerenxinxi/btn_agree");
-            Assert.True(s.WaitFor("Logo/btn_wechat"));
-        }
-
         [Fact]
         public void J18_GameCallsReachAnalyticsTrackingAndDailyActiveReport()
         {
-            int before = Reports(fixture.Server).GetProperty("active").GetArrayLength();
-            using var s = fixture.NewGame();
-            Consent(s);
-            s.Run("click Logo/btn_wechat");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
-            s.Run("type Logo/IdCardVerifyUI/name_input 张三");
-            s.Run("type Logo/IdCardVerifyUI/idcard_input 11010519491231002X");
-            s.Run("click Logo/IdCardVerifyUI/btn_confirm");
-            Assert.True(s.WaitFor("ContinentSelectUI/continentList/continent_1"));
-            s.Run("toggle ContinentSelectUI/continentList/continent_1 on");
-            Assert.True(s.WaitFor("MainSceneUI/btn_enterGame"));
+            int before = fixture.Server.Debug("reports").GetProperty("active").GetArrayLength();
+            using var s = PlayHelper.ToMenu(fixture.NewGame());
             string uuid = NetManager.Instance.Uuid;
             Assert.False(string.IsNullOrEmpty(uuid));
             s.Run("click MainSceneUI/btn_enterGame");
@@ -69,26 +43,21 @@ namespace Game.Tests
             Assert.True(Has(log, "SetEvent 关卡参与 {}"));
 
             // App time on focus changes: the seconds between gaining and losing focus.
-            var console = Console.Out;
-            var captured = new StringWriter();
-            Console.SetOut(captured);
-            try
+            Assert.Contains("发送本次游戏在线时间：3", s.Printed(() =>
             {
                 EngineHost.SendApplicationFocus(true);
                 s.Run("wait 3");
                 EngineHost.SendApplicationFocus(false);
-            }
-            finally { Console.SetOut(console); }
-            Assert.Contains("发送本次游戏在线时间：3", captured.ToString());
+            }));
 
             // The daily active report went out once at start with the device data; a second call sends nothing.
-            var active = Reports(s.Server).GetProperty("active");
+            var active = s.Server.Debug("reports").GetProperty("active");
             Assert.Equal(before + 1, active.GetArrayLength());
             Assert.Equal("Android", active[before].GetProperty("os").GetString());
             Assert.False(string.IsNullOrEmpty(active[before].GetProperty("oaid").GetString()));
             LoginSDKManager.Instance.ReportJTAdTrackingData();
             s.Run("wait 2");
-            Assert.Equal(before + 1, Reports(s.Server).GetProperty("active").GetArrayLength());
+            Assert.Equal(before + 1, s.Server.Debug("reports").GetProperty("active").GetArrayLength());
         }
 
         [Fact]
@@ -100,9 +69,9 @@ namespace Game.Tests
             sdk.OnPauseReport(30);
             sdk.AdLoadReport();
             sdk.AdReport();
-            Assert.True(s.WaitUntil(() => Reports(s.Server).GetProperty("sylerix").GetArrayLength() >= 6, 10));
+            Assert.True(s.WaitUntil(() => s.Server.Debug("reports").GetProperty("sylerix").GetArrayLength() >= 6, 10));
             var paths = new List<string>();
-            foreach (var r in Reports(s.Server).GetProperty("sylerix").EnumerateArray())
+            foreach (var r in s.Server.Debug("reports").GetProperty("sylerix").EnumerateArray())
             {
                 Assert.True(r.GetProperty("signOk").GetBoolean(), r.ToString());
                 paths.Add(r.GetProperty("path").GetString());
@@ -147,16 +116,9 @@ namespace Game.Tests
         public void J21_GuestLoginSignsInAndLogoutEndsTheSession()
         {
             using var s = fixture.NewGame();
-            Consent(s);
             // The scene's guest button (hidden by the title screen) takes LoginType.Guest.
-            var logo = UnityEngine.Object.FindObjectOfType<Logo>();
-            var guest = (Button)typeof(Logo).GetField("btn_guest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logo);
-            guest.gameObject.SetActive(true);
-            s.Run("click Logo/btn_guest");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
-            using (var http = new HttpClient())
-                Assert.Contains("{\"platform\":\"guest\",\"uid\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}",
-                    http.GetStringAsync(s.Server.BaseUrl + "/_debug/accounts").Result);
+            PlayHelper.SignIn(s, guest: true);
+            Assert.Contains("{\"platform\":\"guest\",\"uid\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}", s.Server.DebugText("accounts"));
             Assert.NotNull(LoginInfoV2.LoadLocalLoginInfo());
             Assert.Equal(LoginType.Guest, new GameObject("LoginExample").AddComponent<LoginExample>().GetSDKLoginType());
 

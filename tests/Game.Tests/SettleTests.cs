@@ -1,5 +1,3 @@
-using System.Net.Http;
-using System.Text.Json;
 using Game.Tests.Support;
 using UnityEngine;
 using Xunit;
@@ -12,20 +10,6 @@ namespace Game.Tests
     {
         private readonly GameFixture fixture;
         public SettleTests(GameFixture fixture) { this.fixture = fixture; }
-
-        /// <summary>The server's debug view: the whole reply and this player's entry.</summary>
-        private static (JsonElement all, JsonElement me) ServerView(GameSession s)
-        {
-            using var http = new HttpClient();
-            s.WaitUntil(() => false, 0.1f);
-            var all = JsonDocument.Parse(http.GetStringAsync(s.Server.BaseUrl + "/_debug/players").Result).RootElement;
-            return (all, all.GetProperty("players").EnumerateArray().First(p => p.GetProperty("id").GetString() == MainGameData.Instance.playerID));
-        }
-
-        private static string Line(GameSession s, string path)
-        {
-            return s.Show().Split('\n').FirstOrDefault(l => l.StartsWith(path + " ")) ?? "";
-        }
 
         // Return: the menu shows again with the menu music.
         private static void AssertBackToMenu(GameSession s, string screen)
@@ -48,26 +32,26 @@ namespace Game.Tests
             int first = Board.TimeCount;
             Assert.NotNull(s.Find(WinScreen + "/gob_new"));
             Assert.True(s.WaitFor(WinScreen + "/bg"), "settle and rank refresh done");
-            var me = ServerView(s).me;
+            var me = s.ServerView().me;
             Assert.Equal(1, me.GetProperty("passes").GetInt32());
             Assert.Equal(first, me.GetProperty("bestTime").GetInt32());
-            Assert.Equal(WinScreen + "/current \"Time: " + MainGameData.GetTimeStr(first) + "\"", Line(s, WinScreen + "/current"));
-            Assert.Equal(WinScreen + "/best \"Best: " + MainGameData.GetTimeStr(first) + "\"", Line(s, WinScreen + "/best"));
-            Assert.Equal(WinScreen + "/rank \"World rank: 1\"", Line(s, WinScreen + "/rank"));
+            Assert.Equal(WinScreen + "/current \"Time: " + MainGameData.GetTimeStr(first) + "\"", s.Line(WinScreen + "/current"));
+            Assert.Equal(WinScreen + "/best \"Best: " + MainGameData.GetTimeStr(first) + "\"", s.Line(WinScreen + "/best"));
+            Assert.Equal(WinScreen + "/rank \"World rank: 1\"", s.Line(WinScreen + "/rank"));
 
             // Replay: the level starts again (a new try on the server), and a second win settles again.
             s.Run("click " + WinScreen + "/btn_replay");
             Assert.True(s.WaitUntil(() => Ready() && Board.TimeCount < first && s.Find(WinScreen) == null));
-            Assert.Equal(2, ServerView(s).me.GetProperty("conditions").GetProperty("1:2").GetInt32());
+            Assert.Equal(2, s.ServerView().me.GetProperty("conditions").GetProperty("1:2").GetInt32());
             s.Run("wait 2");
             Assert.True(PlayToWin(s));
             int second = Board.TimeCount;
             Assert.Equal(second < first, s.Find(WinScreen + "/gob_new") != null);
             Assert.True(s.WaitFor(WinScreen + "/bg"));
-            me = ServerView(s).me;
+            me = s.ServerView().me;
             Assert.Equal(2, me.GetProperty("passes").GetInt32());
             Assert.Equal(Math.Min(first, second), me.GetProperty("bestTime").GetInt32());
-            Assert.EndsWith("\"Best: " + MainGameData.GetTimeStr(Math.Min(first, second)) + "\"", Line(s, WinScreen + "/best"));
+            Assert.EndsWith("\"Best: " + MainGameData.GetTimeStr(Math.Min(first, second)) + "\"", s.Line(WinScreen + "/best"));
             AssertBackToMenu(s, WinScreen);
         }
 
@@ -85,22 +69,22 @@ namespace Game.Tests
             using var s = fixture.NewGame();
             EnterGame(s);
             LoseRound(s);
-            var me = ServerView(s).me;
+            var me = s.ServerView().me;
             Assert.Equal(1, me.GetProperty("tries").GetInt32());
             Assert.Equal(0, me.GetProperty("passes").GetInt32());
             Assert.Equal(1, me.GetProperty("conditions").GetProperty("2:9").GetInt32());
-            Assert.Equal(FailScreen + "/current \"Tries today: 1\"", Line(s, FailScreen + "/current"));
-            Assert.Equal(FailScreen + "/best \"Wins today: 0\"", Line(s, FailScreen + "/best"));
+            Assert.Equal(FailScreen + "/current \"Tries today: 1\"", s.Line(FailScreen + "/current"));
+            Assert.Equal(FailScreen + "/best \"Wins today: 0\"", s.Line(FailScreen + "/best"));
             // No winning time yet: the server ranks the player nowhere.
-            Assert.Equal(FailScreen + "/rank \"World rank: 999999999+\"", Line(s, FailScreen + "/rank"));
+            Assert.Equal(FailScreen + "/rank \"World rank: 999999999+\"", s.Line(FailScreen + "/rank"));
 
             s.Run("click " + FailScreen + "/btn_replay");
             Assert.True(s.WaitUntil(() => Ready() && Tray().Count == 0 && s.Find(FailScreen) == null));
             LoseRound(s);
-            me = ServerView(s).me;
+            me = s.ServerView().me;
             Assert.Equal(2, me.GetProperty("tries").GetInt32());
             Assert.Equal(2, me.GetProperty("conditions").GetProperty("2:9").GetInt32());
-            Assert.Equal(FailScreen + "/current \"Tries today: 2\"", Line(s, FailScreen + "/current"));
+            Assert.Equal(FailScreen + "/current \"Tries today: 2\"", s.Line(FailScreen + "/current"));
             AssertBackToMenu(s, FailScreen);
         }
 
@@ -111,7 +95,7 @@ namespace Game.Tests
             using var s = fixture.NewGame(server);
             EnterGame(s);
             var data = MainGameData.Instance;
-            var before = ServerView(s);
+            var before = s.ServerView();
             Assert.Equal(0, before.all.GetProperty("resets").GetInt32());
             Assert.Equal(1, data.TryNumToday);
             Assert.Equal(1, before.me.GetProperty("conditions").GetProperty("2:9").GetInt32());
@@ -125,7 +109,7 @@ namespace Game.Tests
             Assert.True(s.WaitUntil(() => data.RefreshTime > firstReset || DateTime.UtcNow > until, 1e6f) && data.RefreshTime > firstReset);
             int refreshesAtReset = rankRefreshes;
             Assert.True(s.WaitUntil(() => rankRefreshes > refreshesAtReset, 5), "ranks refreshed after the reset");
-            var after = ServerView(s);
+            var after = s.ServerView();
             Assert.Equal(1, after.all.GetProperty("resets").GetInt32());
             Assert.Equal(after.all.GetProperty("nextReset").GetInt64(), Millis(data.RefreshTime));
             Assert.Equal(0, after.me.GetProperty("conditions").GetProperty("2:9").GetInt32());

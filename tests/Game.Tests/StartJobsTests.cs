@@ -1,49 +1,17 @@
-using System.Net.Http;
-using System.Text.Json;
 using Game.Tests.Support;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Support.PlayHelper;
 
 namespace Game.Tests
 {
     /// <summary>J01-J04, J06: title screen, login, real-name check, server notices, main menu.</summary>
     public class StartJobsTests : IClassFixture<GameFixture>
     {
-        private const string ValidId = "110105200001011238";
         private readonly GameFixture fixture;
 
         public StartJobsTests(GameFixture fixture) { this.fixture = fixture; }
-
-        private static string Text(GameSession s, string path) { return s.Find(path).GetComponent<Text>().text; }
-
-        private static void Consent(GameSession s)
-        {
-            s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
-            s.Run("click Logo/Gerenxinxi/btn_agree");
-            Assert.True(s.WaitFor("Logo/btn_wechat"));
-        }
-
-        // Consent, WeChat login, real-name check with a valid ID: character creation shows.
-        private static void LoginNew(GameSession s)
-        {
-            Consent(s);
-            s.Run("click Logo/btn_wechat");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
-            s.Run("type Logo/IdCardVerifyUI/name_input 张三");
-            s.Run("type Logo/IdCardVerifyUI/idcard_input " + ValidId);
-            s.Run("click Logo/IdCardVerifyUI/btn_confirm");
-            Assert.True(s.WaitFor("ContinentSelectUI/continentList/continent_1"));
-        }
-
-        private static JsonElement Account(GameSession s, string id)
-        {
-            using var http = new HttpClient();
-            var doc = JsonDocument.Parse(http.GetStringAsync(s.Server.BaseUrl + "/_debug/accounts").Result);
-            foreach (var a in doc.RootElement.EnumerateArray())
-                if (a.GetProperty("Id").GetString() == id) return a.Clone();
-            throw new Xunit.Sdk.XunitException("account not on the server: " + id);
-        }
 
         [Fact]
         public void J01_TitleScreenConsentAgeTipsThenLoginButton()
@@ -85,10 +53,10 @@ namespace Game.Tests
         public void J02_WeChatLoginNewAndReplayedAndFailed()
         {
             using var s = fixture.NewGame();
-            LoginNew(s);
+            ToContinents(s);
             var saved = LoginInfoV2.LoadLocalLoginInfo();
             Assert.Equal("wechat", saved.platform);
-            Assert.Equal("wechat", Account(s, saved.data.profile.id).GetProperty("auths")[0].GetProperty("platform").GetString());
+            Assert.Equal("wechat", s.Server.Account(saved.data.profile.id).GetProperty("auths")[0].GetProperty("platform").GetString());
             s.Run("toggle ContinentSelectUI/continentList/continent_1 on");
             Assert.True(s.WaitFor("MainSceneUI/btn_enterGame"));
 
@@ -110,23 +78,21 @@ namespace Game.Tests
         public void J03_RealNameRefusesMalformedIdAndAcceptsValid()
         {
             using var s = fixture.NewGame();
-            Consent(s);
-            s.Run("click Logo/btn_wechat");
-            Assert.True(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"));
+            SignIn(s);
             string id = LoginInfoV2.LoadLocalLoginInfo().data.profile.id;
             s.Run("type Logo/IdCardVerifyUI/name_input 张三");
             s.Run("type Logo/IdCardVerifyUI/idcard_input 110105200001011230");
             s.Run("click Logo/IdCardVerifyUI/btn_confirm");
             s.Run("wait 0.5");
-            Assert.Equal("您输入的身份证号错误！", Text(s, "Logo/IdCardVerifyUI/responseText"));
+            Assert.Equal("您输入的身份证号错误！", s.Text("Logo/IdCardVerifyUI/responseText"));
             Assert.Null(s.Find("Logo/IdCardVerifyUI/gob_mask"));
-            Assert.Equal("", Account(s, id).GetProperty("Birthday").GetString());
+            Assert.Equal("", s.Server.Account(id).GetProperty("Birthday").GetString());
 
-            s.Run("type Logo/IdCardVerifyUI/idcard_input " + ValidId);
+            s.Run("type Logo/IdCardVerifyUI/idcard_input 110105200001011238");
             s.Run("click Logo/IdCardVerifyUI/btn_confirm");
             Assert.True(s.WaitFor("ContinentSelectUI/continentList/continent_1"));
             Assert.Null(s.Find("Logo"));
-            var account = Account(s, id);
+            var account = s.Server.Account(id);
             Assert.Equal("2000-01-01", account.GetProperty("Birthday").GetString());
             Assert.Equal("张三", account.GetProperty("RealName").GetString());
         }
@@ -140,26 +106,19 @@ namespace Game.Tests
                 Consent(s);
                 s.Run("click Logo/btn_wechat");
                 Assert.True(s.WaitFor("Logo/MaintainNoticeUI/closeBtn"));
-                Assert.Equal("服务器维护中", Text(s, "Logo/MaintainNoticeUI/tittle"));
-                Assert.Equal("standin-app 正在维护，请稍后再登录。", Text(s, "Logo/MaintainNoticeUI/des"));
+                Assert.Equal("服务器维护中", s.Text("Logo/MaintainNoticeUI/tittle"));
+                Assert.Equal("standin-app 正在维护，请稍后再登录。", s.Text("Logo/MaintainNoticeUI/des"));
                 s.Run("click Logo/MaintainNoticeUI/closeBtn");
                 Assert.Null(s.Find("Logo/MaintainNoticeUI"));
             }
             using (var server = fixture.StartServer(false, "--client-versions", "2.0"))
             using (var s = fixture.NewGame(server))
             {
-                s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
-                s.Run("click Logo/Gerenxinxi/btn_agree");
-                Assert.True(s.WaitFor("Logo/VersionInfoUI/btnGotoUpgrade"));
-                Assert.Equal("发现新版本", Text(s, "Logo/VersionInfoUI/tittle"));
-                Assert.Contains("2.0", Text(s, "Logo/VersionInfoUI/content"));
+                Consent(s, "Logo/VersionInfoUI/btnGotoUpgrade");
+                Assert.Equal("发现新版本", s.Text("Logo/VersionInfoUI/tittle"));
+                Assert.Contains("2.0", s.Text("Logo/VersionInfoUI/content"));
                 Assert.Null(s.Find("Logo/btn_wechat"));
-                var old = System.Console.Out;
-                var console = new System.IO.StringWriter();
-                System.Console.SetOut(console);
-                try { s.Run("click Logo/VersionInfoUI/btnGotoUpgrade"); }
-                finally { System.Console.SetOut(old); }
-                Assert.Contains("OpenURL: " + server.BaseUrl + "/download", console.ToString());
+                Assert.Contains("OpenURL: " + server.BaseUrl + "/download", s.Printed(() => s.Run("click Logo/VersionInfoUI/btnGotoUpgrade")));
             }
         }
 
@@ -169,11 +128,9 @@ namespace Game.Tests
             // A server of its own: the only player is on continent 16, so its rank is 1 (16 without the replies).
             using var server = fixture.StartServer(false);
             using var s = fixture.NewGame(server);
-            LoginNew(s);
-            s.Run("toggle ContinentSelectUI/continentList/continent_16 on");
-            Assert.True(s.WaitFor("MainSceneUI/btn_enterGame"));
-            Assert.True(s.WaitUntil(() => Text(s, "MainSceneUI/currentRankText") != ""));
-            Assert.Equal("Star Cape rank: 1", Text(s, "MainSceneUI/currentRankText"));
+            ToMenu(s, continent: 16);
+            Assert.True(s.WaitUntil(() => s.Text("MainSceneUI/currentRankText") != ""));
+            Assert.Equal("Star Cape rank: 1", s.Text("MainSceneUI/currentRankText"));
             foreach (var (button, screen) in new[] { ("btn_setup", "SetUPUI/btn_close"), ("btn_nameCard", "MainSceneUI/NameCardUI/btn_close"),
                 ("btn_enterRank", "MainSceneUI/RankUI/btn_close"), ("btn_skin", "MainSceneUI/CatSkinUI"), ("btn_danmu", "MainSceneUI/DanmuUI") })
             {

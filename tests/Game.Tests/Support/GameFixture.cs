@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Net.Http;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,16 @@ namespace Game.Tests.Support
             }
             throw new FileNotFoundException("Server.dll not built (stubs/Server)");
         }
+
+        private static readonly HttpClient Http = new HttpClient();
+
+        /// <summary>One of the server's /_debug views (accounts, players, reports, chat) as text.</summary>
+        public string DebugText(string view) { return Http.GetStringAsync(BaseUrl + "/_debug/" + view).Result; }
+
+        public JsonElement Debug(string view) { return JsonDocument.Parse(DebugText(view)).RootElement.Clone(); }
+
+        /// <summary>An account of /_debug/accounts by its id.</summary>
+        public JsonElement Account(string id) { return Debug("accounts").EnumerateArray().Single(a => a.GetProperty("Id").GetString() == id); }
 
         public void Dispose()
         {
@@ -124,6 +135,31 @@ namespace Game.Tests.Support
         public bool WaitFor(string path, float seconds = 15) { return Shell.RunUntil(() => HostShell.Find(path) != null, seconds); }
 
         public bool WaitUntil(Func<bool> condition, float seconds = 15) { return Shell.RunUntil(condition, seconds); }
+
+        /// <summary>The text of the Text at a path.</summary>
+        public string Text(string path) { return Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+
+        /// <summary>The show line of the object at a path.</summary>
+        public string Line(string path) { return Show().Split('\n').First(l => l.StartsWith(path + " ")); }
+
+        /// <summary>What the action printed on the console.</summary>
+        public string Printed(Action action)
+        {
+            var old = Console.Out;
+            var console = new StringWriter();
+            Console.SetOut(console);
+            try { action(); }
+            finally { Console.SetOut(old); }
+            return console.ToString();
+        }
+
+        /// <summary>The server's /_debug/players view and this player's entry, read once the replies in flight have landed.</summary>
+        public (JsonElement all, JsonElement me) ServerView()
+        {
+            WaitUntil(() => false, 0.2f);
+            var all = Server.Debug("players");
+            return (all, all.GetProperty("players").EnumerateArray().First(p => p.GetProperty("id").GetString() == MainGameData.Instance.playerID));
+        }
 
         public void Dispose()
         {

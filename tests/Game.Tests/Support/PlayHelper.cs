@@ -5,9 +5,10 @@ using UnityEngine.UI;
 namespace Game.Tests.Support
 {
     /// <summary>
-    /// Plays a stage as a player would, through the host's commands: a fresh account into the game,
-    /// then picks of free cards by a strategy that clears (free covering cards first, then the type
-    /// with most copies in the tray) or by one that fills the tray.
+    /// Plays a stage as a player would, through the host's commands: a fresh account into the game
+    /// (consent, login, real-name check, continent), then picks of free cards by a strategy that
+    /// clears (free covering cards first, then the type with most copies in the tray) or by one that
+    /// fills the tray.
     /// </summary>
     public static class PlayHelper
     {
@@ -15,21 +16,41 @@ namespace Game.Tests.Support
         public const string WinScreen = "MainGame/BattleWinUI";
         public const string FailScreen = "MainGame/BattleFailedUI";
 
-        /// <summary>Fresh account to the main menu: consent, login, real-name check, continent.</summary>
-        public static void ToMenu(GameSession s)
+        /// <summary>Agrees on the title screen's consent panel and waits for what comes next (the login button).</summary>
+        public static void Consent(GameSession s, string next = "Logo/btn_wechat")
         {
             Assert(s.WaitFor("Logo/Gerenxinxi/agreeToggle"), "consent");
             s.Run("toggle Logo/Gerenxinxi/agreeToggle on");
             s.Run("click Logo/Gerenxinxi/btn_agree");
-            Assert(s.WaitFor("Logo/btn_wechat"), "login button");
-            s.Run("click Logo/btn_wechat");
+            Assert(s.WaitFor(next), next);
+        }
+
+        /// <summary>Fresh account to the real-name check: consent, WeChat login or the scene's guest button (hidden by the title screen).</summary>
+        public static void SignIn(GameSession s, bool guest = false)
+        {
+            Consent(s);
+            if (guest) GameObject.Find("Logo").transform.Find("btn_guest").gameObject.SetActive(true);
+            s.Run("click Logo/btn_" + (guest ? "guest" : "wechat"));
             Assert(s.WaitFor("Logo/IdCardVerifyUI/btn_confirm"), "real-name check");
+        }
+
+        /// <summary>Fresh account to the continent list: sign-in and the real-name check with a valid ID.</summary>
+        public static void ToContinents(GameSession s, bool guest = false)
+        {
+            SignIn(s, guest);
             s.Run("type Logo/IdCardVerifyUI/name_input 张三");
             s.Run("type Logo/IdCardVerifyUI/idcard_input 11010519491231002X");
             s.Run("click Logo/IdCardVerifyUI/btn_confirm");
             Assert(s.WaitFor("ContinentSelectUI/continentList/continent_1"), "continent choice");
-            s.Run("toggle ContinentSelectUI/continentList/continent_1 on");
+        }
+
+        /// <summary>Fresh account to the main menu: consent, login, real-name check, continent; returns the session.</summary>
+        public static GameSession ToMenu(GameSession s, bool guest = false, int continent = 1)
+        {
+            ToContinents(s, guest);
+            s.Run("toggle ContinentSelectUI/continentList/continent_" + continent + " on");
             Assert(s.WaitFor("MainSceneUI/btn_enterGame") && Settled(s), "main menu");
+            return s;
         }
 
         /// <summary>Waits until the loading cover has slid away (it ignores new transitions while it plays).</summary>
@@ -38,10 +59,10 @@ namespace Game.Tests.Support
             return s.WaitUntil(() => s.Find("SceneLoading/gob_loadingPanel") == null, 5);
         }
 
-        /// <summary>Fresh account into stage 1 of the current level (from the menu's play button).</summary>
-        public static void EnterGame(GameSession s)
+        /// <summary>Into stage 1 of the current level from the menu's play button (a fresh account to the menu first, unless fromMenu).</summary>
+        public static void EnterGame(GameSession s, bool fromMenu = false)
         {
-            ToMenu(s);
+            if (!fromMenu) ToMenu(s);
             s.Run("click MainSceneUI/btn_enterGame");
             Assert(s.WaitUntil(Ready) && Settled(s), "stage 1 laid out");
         }
@@ -99,6 +120,16 @@ namespace Game.Tests.Support
         public static bool PlayToWin(GameSession s, int maxPicks = 80)
         {
             return PlayUntil(s, false, () => s.Find(WinScreen) != null, maxPicks);
+        }
+
+        /// <summary>Clears the stage on the board by the clearing strategy, until layout and tray are empty.</summary>
+        public static void ClearStage(GameSession s)
+        {
+            for (int i = 0; i < 40 && Tray().Count + Board.cards.Count > 0; i++)
+            {
+                s.WaitUntil(() => Ready() && FreeCards().Count > 0, 5);
+                Pick(s, Choose(false));
+            }
         }
 
         /// <summary>Fills the tray until the game ends the round (revive offer or fail screen); true if it did.</summary>
