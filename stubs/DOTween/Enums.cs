@@ -8,7 +8,6 @@ namespace DG.Tweening
         Unset = 0,
         Linear = 1,
         InQuad = 5,
-        OutQuad = 6,
         InOutQuad = 7
     }
 

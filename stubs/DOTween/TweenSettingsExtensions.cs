@@ -41,12 +41,5 @@ namespace DG.Tweening
             t.loops = loops == 0 ? 1 : loops;
             return t;
         }
-
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            t.loops = loops == 0 ? 1 : loops;
-            t.loopType = loopType;
-            return t;
-        }
     }
 }

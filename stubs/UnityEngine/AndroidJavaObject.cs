@@ -16,22 +16,6 @@ namespace UnityEngine
         internal readonly Type javaType;
         internal readonly object instance;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            javaType = FindJavaClass(className);
-            if (javaType == null) return;
-            args = Unwrap(args);
-            foreach (ConstructorInfo ctor in javaType.GetConstructors())
-            {
-                object[] converted;
-                if (TryConvertArgs(ctor.GetParameters(), args, out converted))
-                {
-                    instance = Invoke(() => ctor.Invoke(converted));
-                    return;
-                }
-            }
-        }
-
         internal AndroidJavaObject(Type type, object instance)
         {
             javaType = type;
@@ -69,10 +53,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return ConvertResult<T>(CallMethod(methodName, false, args)); }
         public void CallStatic(string methodName, params object[] args) { CallMethod(methodName, true, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return ConvertResult<T>(CallMethod(methodName, true, args)); }
-        public T Get<T>(string fieldName) { return ConvertResult<T>(GetMember(fieldName, false)); }
         public T GetStatic<T>(string fieldName) { return ConvertResult<T>(GetMember(fieldName, true)); }
-        public void Set<T>(string fieldName, T val) { SetMember(fieldName, false, val); }
-        public void SetStatic<T>(string fieldName, T val) { SetMember(fieldName, true, val); }
 
         public void Dispose()
         {
@@ -101,19 +82,6 @@ namespace UnityEngine
             if (f != null) return f.GetValue(target);
             PropertyInfo p = javaType.GetProperty(name, flags);
             return p != null && p.CanRead ? Invoke(() => p.GetValue(target)) : null;
-        }
-
-        private void SetMember(string name, bool isStatic, object value)
-        {
-            if (javaType == null || (!isStatic && instance == null)) return;
-            BindingFlags flags = BindingFlags.Public | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-            object target = isStatic ? null : instance;
-            value = Unwrap(new[] { value })[0];
-            FieldInfo f = javaType.GetField(name, flags);
-            object converted;
-            if (f != null && TryConvert(value, f.FieldType, out converted)) f.SetValue(target, converted);
-            PropertyInfo p = javaType.GetProperty(name, flags);
-            if (p != null && p.CanWrite && TryConvert(value, p.PropertyType, out converted)) Invoke(() => { p.SetValue(target, converted); return null; });
         }
 
         private static object Invoke(Func<object> call)

@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly string methodName;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -22,7 +21,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            root = routine;
             this.methodName = methodName;
             stack.Push(routine);
         }
@@ -80,7 +78,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -98,20 +95,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     // Subclasses (web requests, resource loads) drive isDone; completed fires once, on the main thread.
     public class AsyncOperation : YieldInstruction
     {
@@ -119,15 +102,6 @@ namespace UnityEngine
         private Action<AsyncOperation> completedHandlers;
 
         public virtual bool isDone { get { return finished; } }
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else completedHandlers += value; }
-            remove { completedHandlers -= value; }
-        }
 
         // Marks the operation done and raises completed.
         protected void SetDone()

@@ -54,7 +54,6 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool held) { Input.QueueKey(key, held); }
 
         public static GameObject[] RootObjects() { return roots.Where(g => !g.destroyed).ToArray(); }
-        internal static List<Transform> RootTransforms() { return roots.Select(g => g.transform).ToList(); }
         internal static GameObject[] AllObjects() { return all.Where(g => !g.destroyed).ToArray(); }
 
         internal static void Register(GameObject go)
@@ -66,10 +65,6 @@ namespace UnityEngine
         public static void SendApplicationFocus(bool focus)
         {
             foreach (var b in behaviours.ToArray()) if (b.isOn && !b.destroyed) b.CallMessage("OnApplicationFocus", focus);
-        }
-        public static void SendApplicationPause(bool pause)
-        {
-            foreach (var b in behaviours.ToArray()) if (b.isOn && !b.destroyed) b.CallMessage("OnApplicationPause", pause);
         }
 
         public static void RunFrame(float deltaTime)

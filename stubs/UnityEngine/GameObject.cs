@@ -41,7 +41,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
         private bool ActiveChain() { return selfActive && (tf.parent == null || tf.parent.gameObject.ActiveChain()); }
 
         public void SetActive(bool value)
@@ -79,14 +78,7 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 
         private void Collect<T>(List<T> list, bool includeInactive, bool first)
         {
@@ -113,22 +105,6 @@ namespace UnityEngine
             Collect(l, includeInactive, false);
             return l.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = tf; t != null; t = t.parent)
-            {
-                if (!t.gameObject.ActiveChain()) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            var l = new List<T>();
-            for (var t = tf; t != null; t = t.parent) l.AddRange(t.gameObject.GetComponents<T>());
-            return l.ToArray();
-        }
 
         public static GameObject Find(string name)
         {
@@ -148,16 +124,8 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in EngineHost.AllObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;

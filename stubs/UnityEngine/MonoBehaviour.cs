@@ -42,10 +42,6 @@ namespace UnityEngine
             catch (Exception ex) { Debug.LogException(ex); }
         }
 
-        public static void print(object message) { Debug.Log(message); }
-
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return StartRoutine(routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -73,18 +69,12 @@ namespace UnityEngine
             return co;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) EngineHost.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) EngineHost.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineHost.invokes.Add(new EngineHost.PendingInvoke { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
         }
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == (object)this); }
-        public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName); }
-        public bool IsInvoking() { return EngineHost.invokes.Exists(i => i.owner == (object)this); }
-        public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == (object)this && i.method == methodName); }
     }
 }

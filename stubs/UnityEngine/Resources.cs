@@ -98,9 +98,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
         public static AsyncOperation UnloadUnusedAssets() { return new ResourceRequest(null); }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

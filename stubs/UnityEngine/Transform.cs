@@ -15,11 +15,9 @@ namespace UnityEngine
         internal Transform() { }
 
         public Transform parent { get { return parentTf; } set { SetParent(value, true); } }
-        public Transform root { get { var t = this; while (t.parentTf != null) t = t.parentTf; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTf) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -41,8 +39,6 @@ namespace UnityEngine
         }
         private static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        private List<Transform> Siblings { get { return parentTf != null ? parentTf.children : EngineHost.RootTransforms(); } }
-        public int GetSiblingIndex() { return Siblings.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (parentTf == null)
@@ -58,9 +54,7 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 
         public Transform Find(string path)
         {
@@ -74,12 +68,10 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -91,14 +83,10 @@ namespace UnityEngine
             get { return parentTf == null ? localRot : parentTf.rotation * localRot; }
             set { localRot = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale
         {
             get { return parentTf == null ? localScl : Vector3.Scale(parentTf.lossyScale, localScl); }
         }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -111,37 +99,17 @@ namespace UnityEngine
             var v = Quaternion.Inverse(localRot) * (p - localPos);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var d = worldPosition - position;
             if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRot = localRot * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(Vector3 axis, float angle) { localRot = localRot * Quaternion.AngleAxis(angle, axis); }
-        public void Translate(Vector3 t) { Translate(t, Space.Self); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
     }
-
-    public enum Space { World = 0, Self = 1 }
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
         internal Vector2 aMin = new Vector2(0.5f, 0.5f), aMax = new Vector2(0.5f, 0.5f), piv = new Vector2(0.5f, 0.5f);
         internal Vector2 size = new Vector2(100f, 100f);
 
@@ -165,11 +133,6 @@ namespace UnityEngine
             get { return (Vector2)localPos - AnchorRef; }
             set { var r = AnchorRef; localPos = new Vector3(value.x + r.x, value.y + r.y, localPos.z); }
         }
-        public Vector3 anchoredPosition3D
-        {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPos.z); }
-            set { anchoredPosition = value; localPos.z = value.z; }
-        }
         public Vector2 sizeDelta { get { return size; } set { size = value; } }
         public Vector2 pivot { get { return piv; } set { var a = anchoredPosition; piv = value; anchoredPosition = a; } }
         public Vector2 anchorMin { get { return aMin; } set { var a = anchoredPosition; aMin = value; anchoredPosition = a; } }
@@ -182,45 +145,6 @@ namespace UnityEngine
                 var s = new Vector2(size.x + ps.x * (aMax.x - aMin.x), size.y + ps.y * (aMax.y - aMin.y));
                 return new Rect(-piv.x * s.x, -piv.y * s.y, s.x, s.y);
             }
-        }
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(size, piv); }
-            set
-            {
-                var d = value - offsetMin;
-                size -= d;
-                anchoredPosition += Vector2.Scale(d, Vector2.one - piv);
-            }
-        }
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(size, Vector2.one - piv); }
-            set
-            {
-                var d = value - offsetMax;
-                size += d;
-                anchoredPosition += Vector2.Scale(d, piv);
-            }
-        }
-        public void SetSizeWithCurrentAnchors(Axis axis, float s)
-        {
-            var ps = ParentSize;
-            if (axis == Axis.Horizontal) size.x = s - ps.x * (aMax.x - aMin.x);
-            else size.y = s - ps.y * (aMax.y - aMin.y);
-        }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0);
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
         }
     }
 }

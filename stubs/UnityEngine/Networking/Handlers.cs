@@ -33,7 +33,6 @@ namespace UnityEngine.Networking
         private readonly bool readable;
         private Texture2D tex;
 
-        public DownloadHandlerTexture() : this(false) { }
         public DownloadHandlerTexture(bool readable) { this.readable = readable; }
 
         // Made on first use (main thread): a blank texture standing for the downloaded image.
@@ -44,12 +43,6 @@ namespace UnityEngine.Networking
                 if (tex == null && data != null) tex = new Texture2D(2, 2);
                 return tex;
             }
-        }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            DownloadHandlerTexture h = www.downloadHandler as DownloadHandlerTexture;
-            return h == null ? null : h.texture;
         }
     }
 

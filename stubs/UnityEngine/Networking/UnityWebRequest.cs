@@ -50,14 +50,10 @@ namespace UnityEngine.Networking
             Success,
             ConnectionError,
             ProtocolError,
-            DataProcessingError,
         }
 
-        public UnityWebRequest() : this((string)null, kHttpVerbGET) { }
         public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
-        public UnityWebRequest(Uri uri) : this(uri.OriginalString, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method) : this(url, method, null, null) { }
-        public UnityWebRequest(Uri uri, string method) : this(uri.OriginalString, method, null, null) { }
         public UnityWebRequest(Uri uri, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
             : this(uri.OriginalString, method, downloadHandler, uploadHandler) { }
 
@@ -88,21 +84,10 @@ namespace UnityEngine.Networking
             requestHeaders[name] = value;
         }
 
-        public string GetRequestHeader(string name)
-        {
-            string v;
-            return requestHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
         public string GetResponseHeader(string name)
         {
             string v;
             return responseHeaders != null && responseHeaders.TryGetValue(name, out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return responseHeaders;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -113,11 +98,6 @@ namespace UnityEngine.Networking
                 task = Task.Run(Run);
             }
             return new UnityWebRequestAsyncOperation(this);
-        }
-
-        public void Abort()
-        {
-            cancel.Cancel();
         }
 
         public void Dispose()

@@ -15,15 +15,10 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        private Vector2 m_Velocity;
         private Vector2 prevPosition;
         private bool dragging;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public Vector2 normalizedPosition
@@ -46,7 +41,6 @@ namespace UnityEngine.UI
 
         public void StopMovement()
         {
-            m_Velocity = Vector2.zero;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
@@ -114,7 +108,6 @@ namespace UnityEngine.UI
             Vector2 p = m_Content.anchoredPosition;
             if (axis == 0) p.x += delta; else p.y += delta;
             m_Content.anchoredPosition = p;
-            m_Velocity = Vector2.zero;
         }
 
         // A drag moves the content, kept inside the view (no elastic overshoot here).

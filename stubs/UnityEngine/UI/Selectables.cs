@@ -45,21 +45,6 @@ namespace UnityEngine.UI
 
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
 
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                if (m_Group != null) m_Group.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null)
-                {
-                    m_Group.RegisterToggle(this);
-                    if (m_IsOn) m_Group.NotifyToggleOn(this);
-                }
-            }
-        }
-
         public void SetIsOnWithoutNotify(bool value)
         {
             Set(value, false);
@@ -99,11 +84,6 @@ namespace UnityEngine.UI
             if (!toggles.Contains(toggle)) toggles.Add(toggle);
         }
 
-        public void UnregisterToggle(Toggle toggle)
-        {
-            toggles.Remove(toggle);
-        }
-
         public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             foreach (Toggle t in toggles.ToArray())
@@ -118,24 +98,10 @@ namespace UnityEngine.UI
         {
             return toggles.Exists(t => t != null && t.isOn);
         }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = old;
-        }
     }
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
@@ -144,28 +110,16 @@ namespace UnityEngine.UI
 
         [SerializeField] private string m_Text = "";
         [SerializeField] private int m_CharacterLimit;
-        [SerializeField] private ContentType m_ContentType;
         [SerializeField] private Text m_TextComponent;
-        [SerializeField] private Graphic m_Placeholder;
         private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); text = m_Text; } }
-        public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; } }
 
         public string text
         {
             get { return m_Text; }
             set { SetText(value, true); }
-        }
-
-        public void SetTextWithoutNotify(string value)
-        {
-            SetText(value, false);
         }
 
         private void SetText(string value, bool sendCallback)
