@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, SystemInfo, Screen and the platform enums
+// Stand-in for the Unity engine: Application, SystemInfo, Screen, the platform enums, iOS Device and the rendering enums
 using System;
 using System.IO;
 

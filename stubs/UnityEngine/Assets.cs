@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: art and sound assets (Sprite, Texture, Material, AudioClip, TextAsset, Font) and AnimationCurve
+// Stand-in for the Unity engine: art and sound assets (Sprite, Texture, Material, AudioClip, TextAsset), AudioSource and AnimationCurve
 using System;
 
 namespace UnityEngine

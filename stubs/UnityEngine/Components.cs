@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Camera, Canvas, CanvasGroup, Animator and immediate-mode GUI
+// Stand-in for the Unity engine: Camera, Animator, text layout enums and immediate-mode GUI
 using System.Collections.Generic;
 using System.Linq;
 

@@ -95,22 +95,16 @@ namespace UnityEngine
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
     }
 
-    // Subclasses (web requests, resource loads) drive isDone; completed fires once, on the main thread.
+    // Subclasses (web requests, resource loads) drive isDone.
     public class AsyncOperation : YieldInstruction
     {
         private bool finished;
-        private Action<AsyncOperation> completedHandlers;
 
         public virtual bool isDone { get { return finished; } }
 
-        // Marks the operation done and raises completed.
         protected void SetDone()
         {
-            if (finished) return;
             finished = true;
-            var h = completedHandlers;
-            completedHandlers = null;
-            h?.Invoke(this);
         }
     }
 }

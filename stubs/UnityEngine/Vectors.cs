@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Vector2, Vector3, Vector4 and Vector2Int
+// Stand-in for the Unity engine: Vector2 and Vector3
 using System;
 
 namespace UnityEngine
