@@ -40,10 +40,7 @@ namespace StandInServer
                 {
                     case "--maintain": o.Maintain = true; break;
                     case "--reset-in": o.ResetIn = double.Parse(Next(), CultureInfo.InvariantCulture); break;
-                    case "--level": o.Level = int.Parse(Next(), CultureInfo.InvariantCulture); break;
                     case "--client-versions": o.ClientVersions = Next().Split(',', StringSplitOptions.RemoveEmptyEntries); break;
-                    case "--app": o.App = Next(); break;
-                    case "--sign-key": o.SignKey = Next(); break;
                     default: rest.Add(a); break;
                 }
             }
