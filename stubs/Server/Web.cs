@@ -86,6 +86,8 @@ namespace StandInServer
                 Id = (nextAccount++).ToString(CultureInfo.InvariantCulture),
                 Token = Guid.NewGuid().ToString("N"),
                 Expired = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeMilliseconds(),
+                // A WeChat account comes with the user's WeChat nickname.
+                Nickname = platform == "wechat" ? "wx-" + uid.Substring(0, Math.Min(6, uid.Length)) : "",
             };
             a.Auths.Add((platform, uid));
             Accounts.Add(a);

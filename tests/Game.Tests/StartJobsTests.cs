@@ -131,6 +131,8 @@ namespace Game.Tests
             ToMenu(s, continent: 16);
             Assert.True(s.WaitUntil(() => s.Text("MainSceneUI/currentRankText") != ""));
             Assert.Equal("Star Cape rank: 1", s.Text("MainSceneUI/currentRankText"));
+            // The menu's page of my continent lists me (continent 16's players are queried at login).
+            Assert.Equal(1, s.Find("MainSceneUI/RankListUI/currentRankList/trans").transform.childCount);
             foreach (var (button, screen) in new[] { ("btn_setup", "SetUPUI/btn_close"), ("btn_nameCard", "MainSceneUI/NameCardUI/btn_close"),
                 ("btn_enterRank", "MainSceneUI/RankUI/btn_close"), ("btn_skin", "MainSceneUI/CatSkinUI"), ("btn_danmu", "MainSceneUI/DanmuUI") })
             {
