@@ -37,6 +37,9 @@ namespace Game.Tests
                 Assert.Empty(saved.Single(c => c.id == 2).parents);
                 Assert.Equal(new Vector2(50, 50), saved.Single(c => c.id == 2).pos);
 
+                s.Start(editor: true, layout: "j20test");  // the saved layout opens where it was placed
+                Assert.Equal(new Vector3(50, 50, 0), StageEditor.Instance.cards.Single(c => c.CardId == 2).transform.localPosition);
+
                 s.Run("mouse 590 1010 left alt");       // deletes the card under the cursor
                 show = s.Show();
                 Assert.Contains("StageEditor/text \"1张\"", show);
