@@ -29,8 +29,13 @@ namespace Game.Tests
 
             // A missing continent that gets clears joins the board; the rest move down without gaps.
             OtherPlayers.Add(fixture.Server, "Jon", 16, 3, 45);
+            int playersOn16 = -1;
+            MainGameData.Instance.OnRankListChanged += () => playersOn16 = ranks.First(r => r.id == 16).roles.Count;
             MainGameData.Instance.RefreshRankList();
             Assert.True(OtherPlayers.Within(s, () => ranks[1].id == 16, 5));
+            // The change is announced once every continent's players are in, the last queried too.
+            Assert.True(OtherPlayers.Within(s, () => playersOn16 >= 0, 5));
+            Assert.Equal(1, playersOn16);
             s.Run("wait 0.5");
             Assert.Equal(new[] { 3, 16, 7, 1, 12, 2, 4, 5, 6, 8, 9, 10, 11, 13, 14, 15 }, ranks.Select(r => r.id));
             Assert.Equal(Enumerable.Range(1, 16), ranks.Select(r => r.rank));
