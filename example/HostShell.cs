@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Diagnostics.Metrics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -27,22 +26,6 @@ public class HostShell
     public TextWriter Out { get; set; } = Console.Out;
     public bool Quit { get { return quit || EngineHost.QuitRequested; } }
 
-    private static int httpInFlight;
-    private static readonly MeterListener httpMeter = StartHttpMeter();
-
-    // Counts the process's HTTP requests in flight (the runtime's http.client.active_requests).
-    private static MeterListener StartHttpMeter()
-    {
-        var listener = new MeterListener();
-        listener.InstrumentPublished = (instrument, l) =>
-        {
-            if (instrument.Meter.Name == "System.Net.Http" && instrument.Name == "http.client.active_requests") l.EnableMeasurementEvents(instrument);
-        };
-        listener.SetMeasurementEventCallback<long>((instrument, value, tags, state) => Interlocked.Add(ref httpInFlight, (int)value));
-        listener.Start();
-        return listener;
-    }
-
     public void Frame()
     {
         if (Paced)
@@ -56,7 +39,7 @@ public class HostShell
             // Unpaced, game time waits for the replies of web requests in flight (at most 10 s each frame).
             var until = clock.Elapsed.TotalSeconds + 10;
             do Thread.Sleep(1);
-            while (Volatile.Read(ref httpInFlight) > 0 && clock.Elapsed.TotalSeconds < until);
+            while (EngineHost.WebRequestsInFlight > 0 && clock.Elapsed.TotalSeconds < until);
         }
         EngineHost.RunFrame(FrameTime);
     }

@@ -29,6 +29,10 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        // Web requests sent and not yet answered (a host running frames unpaced waits for them).
+        internal static int webRequestsInFlight;
+        public static int WebRequestsInFlight { get { return System.Threading.Volatile.Read(ref webRequestsInFlight); } }
+
         public static void Post(Action action) { if (action != null) mainThreadQueue.Enqueue(action); }
 
         // The prefab leaves the scene: it is an asset from now on (never active in the hierarchy), copied by Instantiate.

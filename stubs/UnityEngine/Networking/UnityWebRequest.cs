@@ -95,7 +95,12 @@ namespace UnityEngine.Networking
             if (task == null)
             {
                 result = Result.InProgress;
-                task = Task.Run(Run);
+                Interlocked.Increment(ref EngineHost.webRequestsInFlight);
+                task = Task.Run(async () =>
+                {
+                    try { await Run().ConfigureAwait(false); }
+                    finally { Interlocked.Decrement(ref EngineHost.webRequestsInFlight); }
+                });
             }
             return new UnityWebRequestAsyncOperation(this);
         }
