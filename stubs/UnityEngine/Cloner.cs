@@ -98,8 +98,7 @@ namespace UnityEngine
             if (f.IsStatic || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (f.DeclaringType.Assembly == engineAssembly)
                 return !(f.DeclaringType == typeof(MonoBehaviour) || engineState.Contains(f.Name) && (f.DeclaringType == typeof(Object) || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Transform)));
-            if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+            return EngineHost.IsSerializedField(f);
         }
 
         private static void CopyFields(object src, object dst, Dictionary<object, object> map)

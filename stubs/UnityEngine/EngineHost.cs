@@ -33,6 +33,14 @@ namespace UnityEngine
         internal static int webRequestsInFlight;
         public static int WebRequestsInFlight { get { return System.Threading.Volatile.Read(ref webRequestsInFlight); } }
 
+        // The fields Unity saves with an object: public or [SerializeField]; not static, constant,
+        // [NonSerialized], readonly or a delegate. Instantiate, JsonUtility and the host's scene use it.
+        public static bool IsSerializedField(System.Reflection.FieldInfo f)
+        {
+            return !f.IsStatic && !f.IsLiteral && !f.IsNotSerialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+        }
+
         public static void Post(Action action) { if (action != null) mainThreadQueue.Enqueue(action); }
 
         // The prefab leaves the scene: it is an asset from now on (never active in the hierarchy), copied by Instantiate.

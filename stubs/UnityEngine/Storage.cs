@@ -77,9 +77,7 @@ namespace UnityEngine
                 foreach (var t in chain)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                        if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                        if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) list.Add(f);
+                        if (EngineHost.IsSerializedField(f) && !typeof(Object).IsAssignableFrom(f.FieldType)) list.Add(f);
                     }
                 return list;
             }
