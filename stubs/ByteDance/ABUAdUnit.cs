@@ -4,21 +4,15 @@ namespace ByteDance.Union
     public class ABUAdUnit
     {
         public string CodeId { get; private set; }
-        public int ImageWidth { get; private set; }
-        public int ImageHeight { get; private set; }
-        public float ExpressWidth { get; private set; }
-        public float ExpressHeight { get; private set; }
         public string RewardName { get; private set; }
         public int RewardAmount { get; private set; }
-        public string UserId { get; private set; }
-        public bool ExpressIfCan { get; private set; }
-        public ABUTTVideoOption VideoOption { get; private set; }
 
         public static ABUTTVideoOption getRewardVideoTTVideoOption(bool muted)
         {
-            return new ABUTTVideoOption { Muted = muted };
+            return new ABUTTVideoOption();
         }
 
+        // The sizes, user id, express flag and video option are taken and not used by the stand-in.
         public class Builder
         {
             private readonly ABUAdUnit unit = new ABUAdUnit();
@@ -31,15 +25,11 @@ namespace ByteDance.Union
 
             public Builder SetImageAcceptedSize(int width, int height)
             {
-                unit.ImageWidth = width;
-                unit.ImageHeight = height;
                 return this;
             }
 
             public Builder SetExpressViewAcceptedSize(float width, float height)
             {
-                unit.ExpressWidth = width;
-                unit.ExpressHeight = height;
                 return this;
             }
 
@@ -57,19 +47,16 @@ namespace ByteDance.Union
 
             public Builder SetUserID(string userId)
             {
-                unit.UserId = userId;
                 return this;
             }
 
             public Builder SetExpressIfCan(bool expressIfCan)
             {
-                unit.ExpressIfCan = expressIfCan;
                 return this;
             }
 
             public Builder SetTTVideoOption(ABUTTVideoOption option)
             {
-                unit.VideoOption = option;
                 return this;
             }
 
@@ -82,6 +69,5 @@ namespace ByteDance.Union
 
     public class ABUTTVideoOption
     {
-        public bool Muted;
     }
 }
