@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.NotNull(s.Find("SetUPUI"));
             s.Run("click SetUPUI/btn_close");
 
-            s.WaitUntil(() => false, 0.1f);
+            s.Run("wait 0.1");
             ClearStage(s);
             Assert.True(s.WaitUntil(() => Ready() && Board.cards.Count > 0, 10));
             Assert.Equal(18, Board.cards.Count);

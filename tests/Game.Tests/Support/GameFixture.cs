@@ -156,7 +156,7 @@ namespace Game.Tests.Support
         /// <summary>The server's /_debug/players view and this player's entry, read once the replies in flight have landed.</summary>
         public (JsonElement all, JsonElement me) ServerView()
         {
-            WaitUntil(() => false, 0.2f);
+            Shell.Wait(0.2f);
             var all = Server.Debug("players");
             return (all, all.GetProperty("players").EnumerateArray().First(p => p.GetProperty("id").GetString() == MainGameData.Instance.playerID));
         }
