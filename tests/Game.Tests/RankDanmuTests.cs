@@ -187,7 +187,14 @@ namespace Game.Tests
             var lines = s.Find(Menu + "/DanmuManager/rTrans").transform;
             Func<Transform> welcome = () => Active(lines).FirstOrDefault(t => t.GetComponent<Text>().text == "Eve：welcome");
             Assert.True(OtherPlayers.Within(s, () => OtherPlayers.Chat(fixture.Server, "welcome") >= 2, 10));
-            Assert.True(OtherPlayers.Within(s, () => welcome() != null, 5));
+            // The server may still count the closing socket, so the line is sent again each second until it shows.
+            var resend = DateTime.UtcNow.AddSeconds(1);
+            Assert.True(OtherPlayers.Within(s, () =>
+            {
+                if (welcome() != null) return true;
+                if (DateTime.UtcNow > resend) { OtherPlayers.Chat(fixture.Server, "welcome"); resend = DateTime.UtcNow.AddSeconds(1); }
+                return false;
+            }, 5));
             var text = welcome();
             float x = text.localPosition.x;
             s.Run("wait 1");
