@@ -36,6 +36,10 @@ namespace Game.Tests
 
             s.Run("wait 0.1");
             ClearStage(s);
+            // Each clear's effects go back to the pool after their second.
+            Assert.True(s.WaitUntil(() => s.Show().Contains("FX_Particle(Clone)"), 1));
+            s.Run("wait 2");
+            Assert.DoesNotContain("FX_Particle(Clone)", s.Show());
             Assert.True(s.WaitUntil(() => Ready() && Board.cards.Count > 0, 10));
             Assert.Equal(18, Board.cards.Count);
             Assert.True(PlayToWin(s), "stage 2 cleared: win screen");
