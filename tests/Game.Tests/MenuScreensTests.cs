@@ -142,5 +142,16 @@ namespace Game.Tests
             Assert.Equal("改名的猫", s.Text(card + "/nameText"));
             Assert.Equal("改名的猫", s.ServerView().me.GetProperty("name").GetString());
         }
+
+        [Fact]
+        public void NameCard_WeChatAccountShowsCharacterNameNotNickname()
+        {
+            using var s = ToMenu(fixture.NewGame());
+            s.Run("wait 1");
+            s.Run("click " + Menu + "/btn_nameCard");
+            s.Run("wait 0.5");
+            Assert.StartsWith("wx-", MainGameData.Instance.NickName);
+            Assert.Equal(s.ServerView().me.GetProperty("name").GetString(), s.Text(Menu + "/NameCardUI/nameText"));
+        }
     }
 }
