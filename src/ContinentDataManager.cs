@@ -9,6 +9,14 @@ public class ContinentDataManager : DataManagerBase<ContinentDataManager, Contin
         }
     }
 
+    /// <summary>
+    /// Every continent row, in table order.
+    /// </summary>
+    public ContinentData[] GetContinentDatas()
+    {
+        return data.continent;
+    }
+
     public ContinentData GetContinentDataByID(int id)
     {
         for (int i = 0; i < data.continent.Length; i++)

@@ -630,7 +630,13 @@ public class MainGameData : SingleTonBase<MainGameData>
     {
         inited = true;
         // One rank entry per continent of the continent table; the rank replies fill them.
-        if (ContinentRanks.Count == 0) foreach (var c in Resources.Load<ContinentVO>("Data/ContinentData").continent) ContinentRanks.Add(new ContinentRank { id = c.id });
+        if (ContinentRanks.Count == 0)
+        {
+            foreach (var c in ContinentDataManager.Instance.GetContinentDatas())
+            {
+                ContinentRanks.Add(new ContinentRank { id = c.id });
+            }
+        }
         // Configuration entry 2 must hold a whole number or long.Parse throws.
         ShareLimmit = long.Parse(DataManagerBase<ConfigDataManager, ConfigureVO>.Instance.GetConfigData(2).configure);
         isDanmuOpen = PlayerPrefs.GetInt("isDanmuOpen", 1) == 1;
