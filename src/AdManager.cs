@@ -111,11 +111,10 @@ public class AdManager : MonoSingleton<AdManager>, IAdCallBack
         // lost.
         DontDestroyOnLoad(gameObject);
 
-        // Runs before adSdkManager is assigned, so the ICallAndroid check sees the field's current
-        // value.
-        SetCallBackObj();
-
         adSdkManager = GetAdSDK.GetSDK();
+
+        // Runs after adSdkManager is assigned, so the ICallAndroid check sees the new SDK.
+        SetCallBackObj();
 
         // An SDK that implements IInitCallBack reports readiness later through InitCallBack; an
         // SDK without it counts as ready at once.
@@ -463,9 +462,8 @@ public class AdManager : MonoSingleton<AdManager>, IAdCallBack
     public void OnAdPlayError(string error, string adPlatform = "", String adId = "")
     {
         DebugUtil.Log(GetType() + " OnAdPlayError() 广告播放失败：" + error+ "  广告平台："+ adPlatform);
-        // Passes true, so a play error goes down the success path and the caller's callback
-        // reports true with AdError.None.
-        OnAdComplete(true, AdError.Unknown);
+        // A play error goes down the failure path, so the caller's callback reports false.
+        OnAdComplete(false, AdError.Unknown);
 
         AdTrackingSDKManager.SetTrackAdShow(adPlatform, adId, false);
         GameAnalyticsManager.AdShowEnd(new EventAdData() { adPositionType = JTAdName.GetAdName(_adType), result = AdResult.Fail });

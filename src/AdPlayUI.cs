@@ -51,7 +51,11 @@ public class AdPlayUI : MonoBehaviour
             return; // 分享脚本
         }
         gob_mask.SetActive(true);
+        // The panel closes and the game stays paused while the ad plays; the result unpauses it.
+        Close();
+        SingleTonBase<MainGame>.Instance.IsPause = true;
         MonoSingleton<AdManager>.Instance.PlayAd(currentType, (result, error) => {
+            SingleTonBase<MainGame>.Instance.IsPause = false;
             if (result)
             {
                 callback?.Invoke(true);               
@@ -65,9 +69,6 @@ public class AdPlayUI : MonoBehaviour
             gob_mask.SetActive(false);
             btn_ad.interactable = true;
         });
-        // Closing here unpauses the game, which the final step of this sequence then overrides.
-        SingleTonBase<MainGame>.Instance.IsPause = true;
-        Close();
    
     }
 

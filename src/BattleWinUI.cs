@@ -66,15 +66,15 @@ public class BattleWinUI : MonoBehaviour
             TimeSpent = MainGame.Instance.TimeCount,
             Win = true
         };
-        // Only the success callback sets refreshComplete; if the request fails, OpenBg keeps
-        // waiting and the background stays hidden.
+        // The success callback sets refreshComplete once the ranks are refreshed; a failed request
+        // sets it at once, so OpenBg shows the texts with the values already held.
         NetManager.Instance.SendMessageToServer("challenge/challenge-settle", req, msg => {
             var response = ChallengeSettle.Types.Response.Parser.ParseFrom(msg.downloadHandler.data);
             MainGameData.Instance.RefreshRankList(() =>
             {
                 refreshComplete = true;
             });
-        }, null);
+        }, () => refreshComplete = true);
     }
 
     /// <summary>

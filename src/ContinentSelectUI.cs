@@ -72,6 +72,12 @@ public class ContinentSelectUI : MonoBehaviour
             }
         }, () =>
         {
+            // A failed create lets the player pick again.
+            foreach (var item in continentToggles)
+            {
+                item.enabled = true;
+                item.isOn = false;
+            }
         });
     }
 

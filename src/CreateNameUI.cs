@@ -60,7 +60,7 @@ public class CreateNameUI : MonoBehaviour
             Country = MainGameData.Instance.Country
         };
         NetManager.Instance.SendMessageToServer("player/create-charactor", request, msg => {
-            // Re-enabled only in the success callback; after a failure the button stays disabled.
+            // Re-enabled on a reply, and after a failure too, so the player can try again.
             btn_confirm.interactable = true;
             var response = CreateCharactor.Types.Response.Descriptor.Parser.ParseFrom(msg.downloadHandler.data) as CreateCharactor.Types.Response;
             try
@@ -81,8 +81,9 @@ public class CreateNameUI : MonoBehaviour
             }
         }, () =>
         {
-            // A failed request only clears the typed name.
+            // A failed request clears the typed name.
             inputField.text = "";
+            btn_confirm.interactable = true;
         });
     }
     // Update is called once per frame

@@ -122,6 +122,11 @@ public class DanmuManager : SingleTonBase<DanmuManager>
         };
         
         socket.Connect(new Dictionary<string, string>());
+        // A connect that failed at once has already dropped the socket, so Update retries later.
+        if (socket == null)
+        {
+            return;
+        }
         // Set right after the connect call, before any open event, so Update does not retry while
         // the handshake is pending.
         connected = true;
@@ -150,10 +155,13 @@ public class DanmuManager : SingleTonBase<DanmuManager>
         timeCount += Time.deltaTime;
         // Releases at most one queued line every 0.5 s so bursts of incoming messages don't
         // overlap on screen.
-        if (timeCount > 0.5f && danmuque.Count>0)
+        lock (danmuque)
         {
-            timeCount = 0;
-            Danmu(danmuque.Dequeue());
+            if (timeCount > 0.5f && danmuque.Count>0)
+            {
+                timeCount = 0;
+                Danmu(danmuque.Dequeue());
+            }
         }
         // Retries every 2 s while disconnected and enabled; connected is set first so Connect's
         // guard won't let the same frame open twice.
@@ -183,7 +191,11 @@ public class DanmuManager : SingleTonBase<DanmuManager>
     {
         Debug.Log(msg);
         var m = JsonUtility.FromJson<Message>(msg);
-        // Messages are queued rather than shown here so display is paced by Update.
-        danmuque.Enqueue($"{m.rName}：{m.content}");
+        // Messages are queued rather than shown here so display is paced by Update; they arrive on
+        // the socket's thread, so the queue is locked.
+        lock (danmuque)
+        {
+            danmuque.Enqueue($"{m.rName}：{m.content}");
+        }
     }
 }

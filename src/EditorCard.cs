@@ -90,7 +90,7 @@ public class EditorCard : CardBase
                 return true;
             }
             else if (((EditorCard)item).IsContainParent(card))
-                return false;
+                return true;
         }
         return false;
     }

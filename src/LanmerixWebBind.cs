@@ -50,6 +50,11 @@ public class LanmerixWebBind
         else                   //失败
         {
             LoginSDKManager.Instance.LoginTypeCache = LoginType.Guest;
+            // A bind the server refused was already reported as BindRepeat.
+            if (_loginFault == null)
+            {
+                yield break;
+            }
 
             if (!string.IsNullOrEmpty(error))             //错误返回
             {
@@ -160,7 +165,7 @@ public class LanmerixWebBind
                 }
                 else
                 {
-                    if(string.IsNullOrEmpty(webLoginResult.data.profile.id))
+                    if(string.IsNullOrEmpty(webLoginResult.data.profile.id) && !string.IsNullOrEmpty(webLoginResult.message))
                     {
                         error = webLoginResult.message;
                     }
@@ -170,6 +175,8 @@ public class LanmerixWebBind
                     }
 
                     _loginFault?.Invoke(SDKLoginFailType.BindRepeat, error);
+                    // Reported here once; Bind does not report it again as a network error.
+                    _loginFault = null;
                 }
             }
         }

@@ -40,8 +40,8 @@ public class LoadingUI : MonoSingleton<LoadingUI>
     {
         self.gameObject.SetActive(true);
         self.sizeDelta = Vector2.zero;
-        // The callback fires after a fixed 1.1 seconds, regardless of _duration or when the tween
-        // finishes.
+        // The callback fires after a fixed 1.1 seconds of real time, like the tween on unscaled
+        // time, regardless of _duration or when the tween finishes.
         StartCoroutine(DelayCallback(callback));
         // Overlay and mask are hidden only once the grow tween completes.
         self.DOSizeDelta(target.sizeDelta * 4, _duration).OnComplete(() => { self.gameObject.SetActive(false); mask.SetActive(false); }).SetEase(curve).SetUpdate(true);
@@ -49,7 +49,7 @@ public class LoadingUI : MonoSingleton<LoadingUI>
 
     IEnumerator DelayCallback(Action callback)
     {
-        yield return new WaitForSeconds(1.1f);
+        yield return new WaitForSecondsRealtime(1.1f);
         callback?.Invoke();
     }
 

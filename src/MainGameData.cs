@@ -891,9 +891,9 @@ public class MainGameData : SingleTonBase<MainGameData>
                     break;
                 }
             }
-            if (id == Continent)
+            if (id == Continent && result.Me != null)
             {
-                // result.Me is read here without the null check used for the world board.
+                // An unranked player gets no entry of their own, as on the world board.
                 Rank = result.Me.Rank;
                 PassTimeBest = result.Me.Score;
             }

@@ -143,7 +143,7 @@ public class MoveToHelper : MonoSingleton<MoveToHelper>
         float i = 0;
 
         // i goes from 0 to 1 over the duration; the last frame can stop short of exactly 1, so the
-        // end point may not be reached fully. A scale value also shrinks the object to zero as it
+        // end step is applied after the loop. A scale value also shrinks the object to zero as it
         // moves.
         while (i <= 1)
         {
@@ -156,6 +156,9 @@ public class MoveToHelper : MonoSingleton<MoveToHelper>
             yield return null;
             i += Time.deltaTime / duration;
         }
+        trans.position = Vector3.Lerp(origin, endPos, _curve.Evaluate(1));
+        if (originScale != null)
+            trans.localScale = Vector3.Lerp((Vector3)originScale, Vector3.zero, _curve.Evaluate(1));
         if (autoHide)
         {
             trans.gameObject.SetActive(false);

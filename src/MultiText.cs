@@ -18,6 +18,8 @@ public class MultiText : MonoBehaviour
 
     public void ResetText()
     {
+        // A text that was not a language id keeps its own content.
+        if (_txtId == 0) return;
         GetComponent<Text>().text = LanguageDataManager.Instance.GetLanguage(_txtId);
     }
 }

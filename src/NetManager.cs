@@ -107,8 +107,9 @@ public class NetManager : MonoBehaviour
         if (!messageLock)
             MessageNum--;
         // The server clock is resynced from every reply's Date header, which is why Update only
-        // needs to advance it between replies.
-        ServerTime = Convert.ToDateTime(request.GetResponseHeader("Date")).ToUniversalTime();
+        // needs to advance it between replies; a failed request has none and keeps the estimate.
+        if (request.GetResponseHeader("Date") != null)
+            ServerTime = Convert.ToDateTime(request.GetResponseHeader("Date")).ToUniversalTime();
         if (request.responseCode == 200 || request.responseCode == 400)
         {
             DebugUtil.Log(string.Format("<color=#0049FF>{0}:收到消息：</color>", DateTime.Now) + Url + cmd);

@@ -22,7 +22,7 @@ public class RankListMatch : MonoBehaviour
             rTrans.sizeDelta = new Vector2(rootTrans.sizeDelta.x, rootTrans.sizeDelta.x);
             // Scales the current size by the width ratio; for example, a width going from 1000 to
             // 2000 moves size 5 to 10.
-            rankListCamera.orthographicSize = 5 * rootTrans.sizeDelta.x / sizeDelta;
+            rankListCamera.orthographicSize = rankListCamera.orthographicSize * rootTrans.sizeDelta.x / sizeDelta;
             sizeDelta = rootTrans.sizeDelta.x;
         }
     }

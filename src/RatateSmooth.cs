@@ -36,12 +36,13 @@ public class RatateSmooth
         else
         {
             lerp_tm = 1;
-            // Turns only around the vertical axis first so lookat_rotation stores a level facing,
-            // then aims fully at the target.
+            // Turns only around the vertical axis first, then aims fully at the target; the full aim
+            // is what Rotate_Func keeps.
             _tf.LookAt(new Vector3(_target.x, _tf.position.y, _target.z));
             lookat_rotation = _tf.rotation;
             raw_rotation = lookat_rotation;
             _tf.LookAt(target);
+            lookat_rotation = raw_rotation = _tf.rotation;
         }
     }
 

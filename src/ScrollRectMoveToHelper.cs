@@ -51,10 +51,10 @@ public class ScrollRectMoveToHelper : MonoBehaviour
                 {
                     float normalizedPosition = 0;
 
-                    // Scrollable range is content size minus viewport; if the content fits, this
-                    // is 0 or less and the division gives infinity or a negative value.
+                    // Scrollable range is content size minus viewport; the result is clamped to
+                    // 0..1, as for the vertical move.
                     size = scrollRect.content.sizeDelta.x - rectWidth;
-                    normalizedPosition = (rect.anchoredPosition.x - rect.sizeDelta.x * 0.5f) / size;
+                    normalizedPosition = Mathf.Clamp01((rect.anchoredPosition.x - rect.sizeDelta.x * 0.5f) / size);
                     scrollRect.horizontalNormalizedPosition = normalizedPosition;
                 }
                 break;
@@ -132,8 +132,7 @@ public class ScrollRectMoveToHelper : MonoBehaviour
                 }
                 else
                 {
-                    // This branch divides by the full content height, not content minus viewport.
-                    size = scrollRect.content.sizeDelta.y;
+                    size = scrollRect.content.sizeDelta.y - rectHeight;
                     targetNor = Mathf.Clamp01(rect.anchorMax.y + ((rect.sizeDelta.y + set.offset * (rect.anchoredPosition.y / size > 0.5f ? 1 : -1)/*上下偏移方向*/ + rect.anchoredPosition.y) - rectHeight * (rect.anchorMax.y)) / size);
 
                 }
@@ -141,8 +140,8 @@ public class ScrollRectMoveToHelper : MonoBehaviour
                 {
                     scrollRect.verticalNormalizedPosition = targetNor;
                     onMoving = false;
-                    // The instant vertical path returns without calling onMoveEnd, unlike the
-                    // horizontal path.
+                    if (onMoveEnd != null)
+                        onMoveEnd();
                     return;
                 }
                 else

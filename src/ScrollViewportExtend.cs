@@ -105,8 +105,8 @@ public class ScrollViewportExtend : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets scroll to the top left and rebuilds from line 0; existing pooled objects stay in the
-    /// hierarchy but are dropped from both lists, so each Init instantiates fresh items.
+    /// Resets scroll to the top left and rebuilds from line 0; existing items are destroyed and
+    /// dropped from both lists, so each Init instantiates fresh items.
     /// </summary>
     public void Init(int dataCount)
     {
@@ -130,6 +130,7 @@ public class ScrollViewportExtend : MonoBehaviour
         scrollRect.onValueChanged.RemoveAllListeners();
         scrollRect.onValueChanged.AddListener(onValueChanged);
 
+        DestroyAllChild();
         unUseItem.Clear();
         listItem.Clear();
         setUpdateRectItem(0);
@@ -252,9 +253,10 @@ public class ScrollViewportExtend : MonoBehaviour
                         content.sizeDelta = new Vector2(content.sizeDelta.x, cellSize.y * realCount + spacing.y * (realCount - 1) + padding.top + padding.bottom);
                         break;
                     case Constraint.FixedRowCount:
-                        // Fixed rows keep a constant height of ViewCount rows regardless of item
-                        // count.
-                        content.sizeDelta = new Vector2(content.sizeDelta.x, cellSize.y * ViewCount + spacing.y * (ViewCount - 1) + padding.top + padding.bottom);
+                        // Fixed rows keep a constant height of ViewCount rows; the width grows by
+                        // one column for every ViewCount items.
+                        int columns = Mathf.CeilToInt((float) dataCount / ViewCount);
+                        content.sizeDelta = new Vector2(cellSize.x * columns + spacing.x * (columns - 1) + padding.left + padding.right, cellSize.y * ViewCount + spacing.y * (ViewCount - 1) + padding.top + padding.bottom);
                         break;
                 }
 
@@ -308,6 +310,9 @@ public class ScrollViewportExtend : MonoBehaviour
                 // going below zero.
                 return Mathf.FloorToInt((Mathf.Clamp(Mathf.Abs(content.anchoredPosition.x) - Mathf.Abs(padding.left), 0f, (Mathf.Abs(content.anchoredPosition.x) - Mathf.Abs(padding.left)))) / (cellSize.x + spacing.x));
             case Arrangement.TopToBottom:
+                // Fixed rows scroll sideways: the first visible column's first item, in lines.
+                if (constraint == Constraint.FixedRowCount)
+                    return Mathf.FloorToInt((Mathf.Clamp(Mathf.Abs(content.anchoredPosition.x) - Mathf.Abs(padding.left), 0f, (Mathf.Abs(content.anchoredPosition.x) - Mathf.Abs(padding.left)))) / (cellSize.x + spacing.x)) * ViewCount / maxPerLine;
                 return Mathf.FloorToInt((Mathf.Clamp(Mathf.Abs(content.anchoredPosition.y) - Mathf.Abs(padding.top), 0f, (Mathf.Abs(content.anchoredPosition.y) - Mathf.Abs(padding.top)))) / (cellSize.y + spacing.y));
             case Arrangement.BottomToTop:
                 // Without a clamp this can turn negative, and setUpdateRectItem ignores negative
@@ -332,9 +337,8 @@ public class ScrollViewportExtend : MonoBehaviour
         {
             case Arrangement.Horizontal:
                 int tmpIndex = Mathf.FloorToInt(index / (float) maxPerLine);
-                // Uses content width divided by the item count as a per-line step, which matches
-                // the real pitch only when there is one item per line.
-                float grid = content.rect.width / dataCount * tmpIndex + padding.right;
+                // One line's step is the cell plus the spacing.
+                float grid = (cellSize.x + spacing.x) * tmpIndex + padding.right;
                 // The last item is pulled back by one cell so the view does not scroll past the
                 // end.
                 if (index == dataCount - 1)
@@ -345,7 +349,7 @@ public class ScrollViewportExtend : MonoBehaviour
                 return new Vector2(Mathf.FloorToInt((float) -grid), content.anchoredPosition.y);
             case Arrangement.TopToBottom:
                 int tmpIndex1 = Mathf.FloorToInt(index / (float) maxPerLine);
-                float grid1 = content.rect.height / dataCount * tmpIndex1 + padding.top;
+                float grid1 = (cellSize.y + spacing.y) * tmpIndex1 + padding.top;
                 if (index == dataCount - 1)
                 {
                     grid1 = grid1 - cellSize.y - spacing.y - 1;
@@ -479,9 +483,9 @@ public class ScrollViewportExtend : MonoBehaviour
             return;
         }
 
-        bool isFill = false;
         // isFill is true when an item showing the last data entry is live, meaning the visible
-        // range reaches the end.
+        // range reaches the end, or when no item is live yet.
+        bool isFill = listItem.Count == 0;
         for (int i = listItem.Count - 1; i >= 0; i--)
         {
             if (listItem[i].Index >= dataCount - 1)

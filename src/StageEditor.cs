@@ -79,6 +79,9 @@ public class StageEditor : SingleTonBase<StageEditor>
         }
         cards.Clear();
         stageInfoData.cardData.Clear();
+        rowNum = 0;
+        text.text = cards.Count.ToString() + "张";
+        rowNumText.text = (rowNum + 1).ToString() + "层";
     }
     public void Save()
     {

@@ -231,7 +231,7 @@ public class SylerixSDKManager : MonoSingleton<SylerixSDKManager>
         var result = null as string;
         for (var i = 0; i < 16; i++)
         {
-            result += str.Substring(randomSeed.Next(0, str.Length - 1), 1);
+            result += str.Substring(randomSeed.Next(0, str.Length), 1);
         }
 
         return result;

@@ -30,9 +30,9 @@ namespace LorleRel
         {
             this.callBack = callBack;
             gameObject.SetActive(true);
-            var data = JsonUtility.FromJson<MaintainNotice>(des);
             try
             {
+                var data = JsonUtility.FromJson<MaintainNotice>(des);
                 tittle.text = data.languages.CN.title;
                 this.des.text = data.languages.CN.content;
             }

@@ -22,8 +22,12 @@ namespace LorleRel
                 this.versionInfo = versionInfo;
             }
 
-            tittle.text = this.versionInfo.GetDes().languages.CN.title;
-            content.text = this.versionInfo.GetDes().languages.CN.content;
+            // With no version data held yet, the panel keeps its own texts.
+            if (this.versionInfo != null)
+            {
+                tittle.text = this.versionInfo.GetDes().languages.CN.title;
+                content.text = this.versionInfo.GetDes().languages.CN.content;
+            }
             gameObject.SetActive(true);
         }
 

@@ -15,6 +15,9 @@ namespace AndroidStandIns
         /// <summary>Only a test sets this: the next pays answer paid instead of failed.</summary>
         public static bool AnswerPaid;
 
+        /// <summary>Only a test clears this: the WeChat app is then missing.</summary>
+        public static bool Installed = true;
+
         private static WeChatSdkManager instance;
 
         public string AppId { get; private set; }
@@ -37,7 +40,7 @@ namespace AndroidStandIns
 
         public bool ISWXAppInstalled()
         {
-            return true;
+            return Installed;
         }
 
         public void SDKLogin(object activity)

@@ -44,6 +44,11 @@ public static class TalkingDataSDK
         Record("OnRegister", profileId, profile, invitationCode);
     }
 
+    public static void OnLogin(string profileId, TalkingDataProfile profile)
+    {
+        Record("OnLogin", profileId, profile);
+    }
+
     public static void OnProfileUpdate(TalkingDataProfile profile)
     {
         Record("OnProfileUpdate", profile);

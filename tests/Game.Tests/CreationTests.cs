@@ -31,5 +31,21 @@ namespace Game.Tests
             Assert.Equal(registers + 1, TalkingDataSDK.Calls.Count(c => c.StartsWith("OnRegister:") && c.Contains("|ANONYMOUS|")));
             Assert.Equal(tracked + 1, PangleRangersAppLogManager.Records.Count(c => c.StartsWith("SetEvent register")));
         }
+
+        [Fact]
+        public void J05_FailedCreateLetsThePlayerPickAgain()
+        {
+            var server = fixture.StartServer(false);
+            using var s = fixture.NewGame(server);
+            PlayHelper.ToContinents(s);
+            var clock = NetManager.ServerTime;
+            server.Dispose();
+            s.Run("toggle " + Create + "continentList/continent_3 on");
+            s.Run("wait 2");
+            // The unanswered request keeps the server clock, and every continent can be picked again.
+            Assert.True(NetManager.ServerTime >= clock);
+            Assert.Contains("continent_3 [off]", s.Show());
+            Assert.DoesNotContain("(locked)", s.Show());
+        }
     }
 }

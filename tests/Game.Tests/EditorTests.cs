@@ -45,6 +45,17 @@ namespace Game.Tests
                 Assert.Contains("StageEditor/text \"1张\"", show);
                 Assert.Contains("StageEditor/rowNumText \"1层\"", show);
                 Assert.DoesNotContain("(grey)", show);
+
+                // Clear empties the counts; a card already under the new one through others gets no direct link.
+                s.Run("mouse 590 1010 left");
+                s.Run("click StageEditor/btn_clear");
+                s.Run("wait 0.1");
+                Assert.Contains("StageEditor/text \"0张\"", s.Show());
+                Assert.Contains("StageEditor/rowNumText \"1层\"", s.Show());
+                foreach (var x in new[] { 540, 490, 540, 590 })   // x 0, -50, 0, 50: each covers the one before
+                    s.Run("mouse " + x + " 960 left");
+                Assert.Contains("StageEditor/rowNumText \"4层\"", s.Show());
+                Assert.Equal(new[] { 2 }, StageEditor.Instance.cards.Single(c => c.CardId == 1).parentCards.Select(c => c.CardId));
             }
             finally
             {

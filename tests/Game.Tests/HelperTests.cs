@@ -63,6 +63,7 @@ namespace Game.Tests
             Frames(70);
             Assert.True(opened);
             Assert.Equal(Vector2.zero, self.sizeDelta);
+            Time.timeScale = 0;    // the close runs on real time, as the open does
             ui.PlayClose(() => closed = true);
             Frames(62);
             Assert.False(self.gameObject.activeSelf);
@@ -87,6 +88,10 @@ namespace Game.Tests
             Assert.False(fly.gameObject.activeSelf);
             Assert.InRange(fly.position.x, 90, 100);
             Assert.Same(fly, helper.MoveTo("coin", "Effect/coin", Vector3.zero, Vector3.one, 0.2f));
+            var kept = new GameObject("kept").transform;   // not hidden at the end: it stands on the end point
+            helper.MoveTo(kept, new Vector3(100, 0, 0), "kept", 0.2f, Vector3.one, false);
+            Frames(15);
+            Assert.True(kept.gameObject.activeSelf && kept.position == new Vector3(100, 0, 0) && kept.localScale == Vector3.zero);
 
             var view = Rect("view", null, 100, 300);
             var scroll = view.gameObject.AddComponent<ScrollRect>();
@@ -127,6 +132,40 @@ namespace Game.Tests
             Frames(10);
             Assert.True(moved);
             Assert.True(scroll.verticalNormalizedPosition < 1);
+            // An instant move calls back too; a move from the bottom divides by the scrollable range.
+            var target = Rect("target", null, 100, 100);
+            target.anchorMax = Vector2.one;
+            target.anchoredPosition = new Vector2(950, -1000);
+            moved = false;
+            mover.MoveTo(target, new ScrollRectMoveToHelper.MoveToSet { orientation = ScrollRectMoveToHelper.Orientation.Vertical }, () => moved = true);
+            Assert.True(moved);
+            Assert.Equal(1 - 1200f / 1700, scroll.verticalNormalizedPosition, 2);
+            var wide = Rect("wide", null, 100, 100).gameObject.AddComponent<ScrollRect>();
+            wide.content = Rect("wideContent", wide.transform, 500, 100);
+            wide.gameObject.AddComponent<ScrollRectMoveToHelper>().MoveTo(target, ScrollRectMoveToHelper.Orientation.Horizontal);
+            Assert.Equal(1, wide.horizontalNormalizedPosition, 2);
+
+            // A second Init replaces the items; an item added to an empty list shows.
+            list.Init(20);
+            Assert.Equal(5, scroll.content.childCount);
+            list.Init(0);
+            list.AddItem(0);
+            Assert.Single(list.GetListChildren());
+            // Two a line: MoveTo steps by lines.
+            Set(list, "maxPerLine", 2);
+            list.Init(16);
+            list.MoveTo(9);
+            Frames(2);
+            Assert.Equal(400, scroll.content.anchoredPosition.y);
+            // Fixed rows: columns widen the content and scroll sideways.
+            Set(list, "constraint", ScrollViewportExtend.Constraint.FixedRowCount);
+            Set(list, "ViewCount", 3);
+            Set(list, "maxPerLine", 3);
+            list.Init(10);
+            Assert.Equal(400, scroll.content.sizeDelta.x);
+            scroll.content.anchoredPosition = new Vector2(-250, 0);
+            Frames(1);
+            Assert.NotNull(scroll.content.Find("09"));
             EngineHost.Reset();
         }
 
@@ -190,6 +229,21 @@ namespace Game.Tests
             Assert.Equal(40 + (0.675f - 0.5625f) / 0.675f * 40, cam.fieldOfView, 2);
             Assert.Equal(1920f * 1920 / 1080, bg.sizeDelta.x, 1);
             Assert.Equal(1920f, bg.sizeDelta.y, 1);
+
+            // The rank camera's zoom follows each change of the root's width.
+            var rankRoot = Rect("rankRoot", null, 1000, 100);
+            var rank = new GameObject("rankList", typeof(RectTransform)).AddComponent<RankListMatch>();
+            var rankCam = new GameObject("rankCam").AddComponent<Camera>();
+            Set(rank, "rTrans", Rect("rankView"));
+            Set(rank, "rootTrans", rankRoot);
+            Set(rank, "rankListCamera", rankCam);
+            Frames(1);
+            foreach (var width in new[] { 2000f, 4000f })
+            {
+                rankRoot.sizeDelta = new Vector2(width, 100);
+                Frames(1);
+            }
+            Assert.Equal(20f, rankCam.orthographicSize, 2);
             EngineHost.Reset();
         }
 

@@ -1,3 +1,4 @@
+using AndroidStandIns;
 using Game.Tests.Support;
 using UnityEngine.UI;
 using Xunit;
@@ -125,7 +126,12 @@ namespace Game.Tests
             var left = TimeSpan.Parse(s.Text(card + "/bestText").Replace("Reset in ", ""));
             Assert.InRange((MainGameData.Instance.RefreshTime - NetManager.ServerTime - left).Duration().TotalSeconds, 0, 3);
 
-            // Guest: the bind button binds a WeChat account and goes away.
+            // Guest: without the WeChat app the bind is refused and the button works again.
+            WeChatSdkManager.Installed = false;
+            try { s.Run("click " + card + "/btn_rename"); s.Run("wait 0.5"); }
+            finally { WeChatSdkManager.Installed = true; }
+            Assert.Contains(card + "/btn_rename [button]", s.Show());
+            // The bind button binds a WeChat account and goes away.
             s.Run("click " + card + "/btn_rename");
             Assert.True(s.WaitUntil(() => s.Find(card + "/btn_rename") == null, 5));
             Assert.Contains(s.Server.Account(MainGameData.Instance.Uuid).GetProperty("auths").EnumerateArray(), a => a.GetProperty("platform").GetString() == "wechat");

@@ -90,7 +90,16 @@ namespace Game.Tests
             EnterGame(s, fromMenu: true);
             Pick(s, Choose(true));
             LetAdLoad(s);
+            // The round's timer stands while the ad plays; an ad the SDK fails to play unlocks nothing.
+            s.Run("click MainGame/MainUI/btn_tempCard");
+            s.Find(AdOffer + "/btn_ad").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(Board.IsPause);
+            AdManager.Instance.OnAdPlayError("render failed");
+            s.Run("wait 1");
+            Assert.False(Board.IsPause);
+            Assert.Null(s.Find("MainGame/MainUI/use_temp"));
             Assert.True(Unlock(s, "btn_tempCard", false));
+            Assert.False(Board.IsPause);
             s.Run("click MainGame/MainUI/btn_tempCard");
             Assert.Single(Board.tempCards);
             Assert.Equal(2, ServerCounter(s, "1:3"));

@@ -33,6 +33,7 @@ namespace Game.Tests
             // TalkingData: Chinese names, register (CreateNameUI/ContinentSelectUI) and login (MainGameData).
             Assert.True(Has(TalkingDataSDK.Calls, "Init:"));
             Assert.True(Has(TalkingDataSDK.Calls, "OnRegister:" + uuid + ","));
+            Assert.True(Has(TalkingDataSDK.Calls, "OnLogin:" + uuid + ","));
             foreach (var name in new[] { "登陆", "关卡参与", "打开广告界面-移除", "C_dl_Activate_Check-Wechat_Login_Success" })
                 Assert.True(Has(TalkingDataSDK.Calls, "OnEvent:" + name + ",0,"), name);
             // The app-log SDK (analytics and tracking): account, register, events.
@@ -121,6 +122,10 @@ namespace Game.Tests
             Assert.Contains("{\"platform\":\"guest\",\"uid\":\"" + SystemInfo.deviceUniqueIdentifier + "\"}", s.Server.DebugText("accounts"));
             Assert.NotNull(LoginInfoV2.LoadLocalLoginInfo());
             Assert.Equal(LoginType.Guest, new GameObject("LoginExample").AddComponent<LoginExample>().GetSDKLoginType());
+            // A guest binds with this device's id.
+            SDKUserInfo bound = null;
+            LoginSDKManager.Instance.PlayerBind(LoginType.Guest, (ok, info) => bound = info);
+            Assert.Equal(SystemInfo.deviceUniqueIdentifier, bound.userId);
 
             UnityEngine.Object.FindObjectOfType<LoginExample>().LogoutSDK();
             Assert.True(LoginSDKManager.Instance.IsLogout);

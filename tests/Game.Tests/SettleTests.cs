@@ -55,6 +55,18 @@ namespace Game.Tests
             AssertBackToMenu(s, WinScreen);
         }
 
+        [Fact]
+        public void J10_WinScreenOpensWhenTheSettleFails()
+        {
+            var server = fixture.StartServer(false);
+            using var s = fixture.NewGame(server);
+            EnterGame(s);
+            server.Dispose();
+            Assert.True(PlayToWin(s));
+            Assert.True(s.WaitFor(WinScreen + "/bg", 3), "the texts show without the server's answer");
+            Assert.Equal(WinScreen + "/current \"Time: " + MainGameData.GetTimeStr(Board.TimeCount) + "\"", s.Line(WinScreen + "/current"));
+        }
+
         // A round lost: the tray fills, the revive offer is declined, the fail screen opens.
         private static void LoseRound(GameSession s)
         {

@@ -130,6 +130,7 @@ namespace QUAVENOR.FangChenMi
                 // Status codes not listed here give false with an empty message.
                 result?.Invoke(isSuccess, msg);
             }
+            request.Dispose();
         }
         #endregion
     }

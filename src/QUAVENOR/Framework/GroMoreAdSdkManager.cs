@@ -50,7 +50,8 @@ namespace QUAVENOR.Framework
             {
                 DebugUtil.Log(GetType() + " OnRewardVideoAdLoad  " + ad.GetType(), null);
                 // Holds the loaded ad so the close and render-failure handlers can dispose of it;
-                // a non-matching type stores null.
+                // a non-matching type stores null. An ad still held from before is disposed first.
+                example.rewardAd?.Dispose();
                 example.rewardAd = ad as ABURewardVideoAd;
             }
 

@@ -76,7 +76,7 @@ namespace QUAVENOR.Framework
         {
             SDKUserInfo userInfo = new SDKUserInfo()
             {
-                userId = "86",
+                userId = UserName,
                 token = "guest",
                 agent = "guest",
             };

@@ -20,18 +20,18 @@ namespace QUAVENOR.Framework
             if (!dic.ContainsKey(payType))
             {
                 Type type = Type.GetType("QUAVENOR.Framework." + payType.ToString() + "PaySdkManager");
-                object obj = Activator.CreateInstance(type);
+                object obj = type == null ? null : Activator.CreateInstance(type);
                 if (obj != null)
                 {
                     dic.Add(payType, obj as IPayBase);
                 }
                 else
                 {
-                    DebugUtil.LogError("未找到对应支付SDK：" + type.ToString());
+                    DebugUtil.LogError("未找到对应支付SDK：" + payType);
                 }
             }
 
-            return dic[payType];
+            return dic.ContainsKey(payType) ? dic[payType] : null;
         }
     }
 }

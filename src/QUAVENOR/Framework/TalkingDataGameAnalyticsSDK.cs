@@ -82,8 +82,7 @@ namespace QUAVENOR.Framework
         }
 
         /// <summary>
-        /// Login reports through the same OnRegister call as Register, with the same profile
-        /// contents.
+        /// Login reports through OnLogin, with the same profile contents as Register.
         /// </summary>
         public void Login(string account, string serverId, LoginType accountType, string rolename, int level = -1)
         {
@@ -91,7 +90,7 @@ namespace QUAVENOR.Framework
             profile2.SetName(rolename);
             profile2.SetType(GetAccountType(accountType));
             profile2.SetGender(TalkingDataGender.UNKNOWN);
-            TalkingDataSDK.OnRegister(account, profile2, "123456");
+            TalkingDataSDK.OnLogin(account, profile2);
         }
 
         void SetAccount(string roleId, string serverId)

@@ -115,6 +115,7 @@ namespace QUAVENOR.Framework
             // with UnInstalled.
             if (!ISWXAppInstalled())
             {
+                PlayerBindFalse();
                 LoginSDKManager.Instance.LoginFailed?.Invoke(SDKLoginFailType.UnInstalled, "");
                 GameAnalyticsManager.ActivatedCheck("C_dl_Activate_Check-Wechat_Login_Fail-App_UnInstalled");
                 return;
@@ -137,8 +138,8 @@ namespace QUAVENOR.Framework
 
         /// <summary>
         /// A stored callback turns the next login result into a bind result instead of a game
-        /// login. It is cleared after one result, and a second call before the result replaces the
-        /// first callback.
+        /// login. It is cleared after one result (a missing WeChat app answers false at once), and
+        /// a second call before the result replaces the first callback.
         /// </summary>
         public void PlayerBind(Action<bool, SDKUserInfo> callback)
         {
@@ -272,9 +273,10 @@ namespace QUAVENOR.Framework
             //开启日志报错调试 默认是不开启的
             switch (Application.platform)
             {
-                // Only iOS has a debug switch, and the open flag is not passed on.
+                // Only iOS has a debug switch; it is turned on only when asked to open.
                 case RuntimePlatform.IPhonePlayer:
-                    sdkIOS.StartDebug();
+                    if (open)
+                        sdkIOS.StartDebug();
                     break;
             }
         }
