@@ -1,4 +1,4 @@
-// Stand-in for the TalkingData analytics SDK: the player profile handed to OnRegister/OnProfileUpdate
+// Stand-in for the TalkingData analytics SDK: the player profile handed to OnRegister/OnLogin/OnProfileUpdate
 using System;
 
 public class TalkingDataProfile
