@@ -1,4 +1,4 @@
-// Stand-in for the WeChat SDK manager of the Android side (com.mellanex.jaltatra.WeChatSdkManager): installed, login answers a fresh auth code, pay never pays unless a test says so, share succeeds.
+// Stand-in for the WeChat SDK manager of the Android side (com.mellanex.jaltatra.WeChatSdkManager): installed unless a test says not, login answers a fresh auth code, pay never pays unless a test says so, share succeeds.
 using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
