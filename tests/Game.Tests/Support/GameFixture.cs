@@ -70,7 +70,7 @@ namespace Game.Tests.Support
 
         public void Dispose()
         {
-            try { if (!process.HasExited) process.Kill(true); } catch (Exception) { }
+            try { if (!process.HasExited) { process.Kill(true); process.WaitForExit(5000); } } catch (Exception) { }
             process.Dispose();
         }
     }
