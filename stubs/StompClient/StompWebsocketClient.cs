@@ -50,8 +50,9 @@ namespace NikitaTrubkin.StompClient
             if (!h.ContainsKey("host")) h["host"] = socket.Url.Host;
             if (!h.ContainsKey("heart-beat")) h["heart-beat"] = "0,0";
             SendFrame("CONNECT", h, "");
-            // The library's own ConnectAsync uses delegate BeginInvoke, which .NET does not support.
-            System.Threading.Tasks.Task.Run(() => socket.Connect());
+            // The library's own ConnectAsync uses delegate BeginInvoke, which .NET does not support; the
+            // blocking connect gets a thread of its own, so it never waits for a free pool thread.
+            new System.Threading.Thread(() => socket.Connect()) { IsBackground = true }.Start();
         }
 
         /// <summary>MESSAGE bodies on the topic are read as JSON of T and handed to handler on the main thread.</summary>
@@ -88,7 +89,7 @@ namespace NikitaTrubkin.StompClient
                 {
                     socket.Send(Frame("DISCONNECT", new Dictionary<string, string>(), ""));
                 }
-                System.Threading.Tasks.Task.Run(() => socket.Close());
+                new System.Threading.Thread(() => socket.Close()) { IsBackground = true }.Start();
             }
             catch (Exception)
             {
