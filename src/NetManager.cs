@@ -108,8 +108,9 @@ public class NetManager : MonoBehaviour
             MessageNum--;
         // The server clock is resynced from every reply's Date header, which is why Update only
         // needs to advance it between replies; a failed request has none and keeps the estimate.
-        if (request.GetResponseHeader("Date") != null)
-            ServerTime = Convert.ToDateTime(request.GetResponseHeader("Date")).ToUniversalTime();
+        string date = request.GetResponseHeader("Date");
+        if (date != null)
+            ServerTime = Convert.ToDateTime(date).ToUniversalTime();
         if (request.responseCode == 200 || request.responseCode == 400)
         {
             DebugUtil.Log(string.Format("<color=#0049FF>{0}:收到消息：</color>", DateTime.Now) + Url + cmd);

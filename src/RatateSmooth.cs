@@ -39,10 +39,9 @@ public class RatateSmooth
             // Turns only around the vertical axis first, then aims fully at the target; the full aim
             // is what Rotate_Func keeps.
             _tf.LookAt(new Vector3(_target.x, _tf.position.y, _target.z));
+            _tf.LookAt(target);
             lookat_rotation = _tf.rotation;
             raw_rotation = lookat_rotation;
-            _tf.LookAt(target);
-            lookat_rotation = raw_rotation = _tf.rotation;
         }
     }
 
