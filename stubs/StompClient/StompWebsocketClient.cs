@@ -25,18 +25,6 @@ namespace NikitaTrubkin.StompClient
         public StompWebsocketClient(string url)
         {
             socket = new WebSocket(url);
-            socket.OnOpen += (s, e) =>
-            {
-                List<string> frames;
-                lock (gate)
-                {
-                    opened = true;
-                    frames = new List<string>(pending);
-                    pending.Clear();
-                }
-                foreach (var f in frames) socket.Send(f);
-                Raise(() => OnOpen?.Invoke(this, e));
-            };
             socket.OnClose += (s, e) => Raise(() => OnClose?.Invoke(this, e));
             socket.OnError += (s, e) => Raise(() => OnError?.Invoke(this, e));
             socket.OnMessage += (s, e) => Receive(e.Data);
@@ -50,9 +38,23 @@ namespace NikitaTrubkin.StompClient
             if (!h.ContainsKey("host")) h["host"] = socket.Url.Host;
             if (!h.ContainsKey("heart-beat")) h["heart-beat"] = "0,0";
             SendFrame("CONNECT", h, "");
-            // The library's own ConnectAsync uses delegate BeginInvoke, which .NET does not support; the
-            // blocking connect gets a thread of its own, so it never waits for a free pool thread.
-            new System.Threading.Thread(() => socket.Connect()) { IsBackground = true }.Start();
+            // The library's ConnectAsync, and a reply that comes while its OnOpen handlers still run, use delegate
+            // BeginInvoke, which .NET does not support. So the blocking connect gets a thread of its own, and the
+            // frames go out only once Connect has returned.
+            new System.Threading.Thread(() =>
+            {
+                socket.Connect();
+                if (socket.ReadyState != WebSocketState.Open) return;
+                List<string> frames;
+                lock (gate)
+                {
+                    opened = true;
+                    frames = new List<string>(pending);
+                    pending.Clear();
+                }
+                foreach (var f in frames) socket.Send(f);
+                Raise(() => OnOpen?.Invoke(this, EventArgs.Empty));
+            }) { IsBackground = true }.Start();
         }
 
         /// <summary>MESSAGE bodies on the topic are read as JSON of T and handed to handler on the main thread.</summary>
