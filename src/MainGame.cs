@@ -97,7 +97,7 @@ public class MainGame : SingleTonBase<MainGame>
         selectedCards[idx].MoveTo(gridPoses[idx >= gridPoses.Length ? idx % gridPoses.Length : idx].position, gridTrans, () =>
         {
             //同种类型3个清理
-            if (sameCards.Count == 3)
+            if (sameCards.Count == cardDeleteLimmit)
             {
                 foreach (var item in sameCards)
                 {
@@ -116,7 +116,7 @@ public class MainGame : SingleTonBase<MainGame>
         }
         // The triple is taken out of the bookkeeping at once, not after the tween. This lets the
         // following win or lose check and the undo tool see the tray as already cleared.
-        if (sameCards.Count == 3)
+        if (sameCards.Count == cardDeleteLimmit)
         {
             foreach (var item in sameCards)
             {
