@@ -82,7 +82,7 @@ public class EditorCard : CardBase
         isChecked = true;
         foreach (var item in parentCards)
         {
-            var pos = ((EditorCard)item).transform.localPosition - card.transform.localPosition;
+            var pos = item.transform.localPosition - card.transform.localPosition;
             // A parent within 100 units on both axes, or the card itself, counts as already
             // covering.
             if ((Mathf.Abs(pos.x) < 100 && Mathf.Abs(pos.y) < 100) || item == card) //同一列的上一个 或者 自身
