@@ -43,7 +43,7 @@ public class StageEditor : SingleTonBase<StageEditor>
             result.gameObject.SetActive(true);
             result.cardData = cardData;
             result.CardId = cardData.id;
-            cards.Add(result.GetComponent<EditorCard>());
+            cards.Add(result);
         }
         text.text = cards.Count.ToString()+"张";
         StartCoroutine(CheckRowNum());
@@ -170,7 +170,7 @@ public class StageEditor : SingleTonBase<StageEditor>
                 cards[i].AddParent(_card);
             }
         }
-        cards.Add(_card.GetComponent<EditorCard>());
+        cards.Add(_card);
        _card.CardId = cardId++;
         text.text = cards.Count.ToString() + "张";
         foreach (var item in cards)
