@@ -83,8 +83,8 @@ public class AdPlayUI : MonoBehaviour
         var list = SingleTonBase<MainGameData>.Instance.ServerList._lanmerixShare.FindAll(a => a._event == "share");
         // Assumes at least one "share" entry; an empty list would make the index lookup fail.
         var data = list[Random.Range(0, list.Count)];
-        var data1 = SingleTonBase<MainGameData>.Instance.ServerList._lanmerixShareUrl;
-        var ordUrl = data1.Replace("{charId}", SingleTonBase<MainGameData>.Instance.playerID).Replace("{shareInfoId}", data._id);
+        var shareUrl = SingleTonBase<MainGameData>.Instance.ServerList._lanmerixShareUrl;
+        var ordUrl = shareUrl.Replace("{charId}", SingleTonBase<MainGameData>.Instance.playerID).Replace("{shareInfoId}", data._id);
         LoginSDKManager.Instance.Share(data._title, data._desc, ordUrl);
         yield return new WaitForSeconds(1);
         SingleTonBase<MainGame>.Instance.IsPause = false;
