@@ -67,11 +67,11 @@ public class RenameUI : MonoBehaviour
     private void RandomName(){
         Proto.Cat.RandomName.Types.Request msg = new Proto.Cat.RandomName.Types.Request();
         NetManager.Instance.SendMessageToServer("player/random-name", msg,delegate(UnityWebRequest response) {
-            Proto.Cat.RandomName.Types.Response login = Proto.Cat.RandomName.Types.Response.Descriptor.Parser.ParseFrom(response.downloadHandler.data) as Proto.Cat.RandomName.Types.Response;
+            Proto.Cat.RandomName.Types.Response nameResponse = Proto.Cat.RandomName.Types.Response.Descriptor.Parser.ParseFrom(response.downloadHandler.data) as Proto.Cat.RandomName.Types.Response;
             // Picks one of the server's suggested names; an empty Names list would make Range
             // return 0 and the index fail.
-            int ran = UnityEngine.Random.Range(0,login.Names.Count);
-            inputField.text = login.Names[ran];
+            int ran = UnityEngine.Random.Range(0,nameResponse.Names.Count);
+            inputField.text = nameResponse.Names[ran];
         }, null);
     }
 
