@@ -32,8 +32,8 @@ public class CatSkinUI : MonoBehaviour
             gameObject.SetActive(false);
             newCatShowUI.CheckSkinNewState();
         });
-        var dic = SkinDataManager.Instance.GetSkinDatas();
-        foreach (var item in dic)
+        var skinDatas = SkinDataManager.Instance.GetSkinDatas();
+        foreach (var item in skinDatas)
         {
             // Only skins with whetherShow equal to 1 get a tile.
             if (item.whetherShow == 1)
