@@ -36,15 +36,15 @@ public static class StringUtility
     }
     public static string GetColorStr(Color col, string content)
     {
-        string empty = string.Empty;
-        string empty2 = string.Empty;
-        string empty3 = string.Empty;
+        string red = string.Empty;
+        string green = string.Empty;
+        string blue = string.Empty;
         // Each channel is scaled from 0..1 to 0..255 and truncated, e.g. r = 0.5 gives 127,
         // written as "7f".
-        empty += ((int)(col.r * 255f)).ToString("x2");
-        empty2 += ((int)(col.g * 255f)).ToString("x2");
-        empty3 += ((int)(col.b * 255f)).ToString("x2");
-        return "<color=#" + empty + empty2 + empty3 + ">" + content + "</color>";
+        red += ((int)(col.r * 255f)).ToString("x2");
+        green += ((int)(col.g * 255f)).ToString("x2");
+        blue += ((int)(col.b * 255f)).ToString("x2");
+        return "<color=#" + red + green + blue + ">" + content + "</color>";
     }
     /// <summary>
     /// 通过字符串得到颜色
