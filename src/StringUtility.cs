@@ -333,17 +333,16 @@ public static class StringUtility
         }
         else if(value >= 999500 && value < 999500000)
         {
-            return ((float)(value*1f)/1000000).ToString("G3") + "M";
+            return ((value*1f)/1000000).ToString("G3") + "M";
         }
         else if(value >=999500000 && value < 999500000000)
         {
-            return ((float)(value*1f)/1000000000).ToString("G3") +"B";
+            return ((value*1f)/1000000000).ToString("G3") +"B";
         }
         // Negative values fall into the first branch; only values of 999500000000 or more reach
         // this fallback.
-        string str = "????";
         Debug.LogError("数量超出上限");
-        return str;
+        return "????";
     }
 
     public static bool ContainChinese(string input)
