@@ -23,20 +23,20 @@ public static class LerpUtility
 
     public static IEnumerator MoveTo(this Transform trans, Vector3 endPos, AnimationCurve curve, float duration)
     {
-        var originColr = trans.position;
+        var originPos = trans.position;
         for (float x = 0; x <= 1; x += Time.deltaTime / duration)
         {
-            trans.position = Vector3.Lerp(originColr, endPos, curve.Evaluate(x));
+            trans.position = Vector3.Lerp(originPos, endPos, curve.Evaluate(x));
             yield return null;
         }
     }
 
-    public static IEnumerator RotateTo(this Transform qt, Quaternion endRotation, AnimationCurve curve, float duration)
+    public static IEnumerator RotateTo(this Transform trans, Quaternion endRotation, AnimationCurve curve, float duration)
     {
-        var originColr = qt.rotation;
+        var originRotation = trans.rotation;
         for (float x = 0; x <= 1; x += Time.deltaTime / duration)
         {
-            qt.rotation = Quaternion.Lerp(originColr, endRotation, curve.Evaluate(x));
+            trans.rotation = Quaternion.Lerp(originRotation, endRotation, curve.Evaluate(x));
             yield return null;
         }
     }
