@@ -43,15 +43,15 @@ public class MultiGrid : MonoBehaviour
             // Clears each grid before filling it, which destroys any previous children that are
             // not in the list.
             grid.grid.DestroyAllChild();
-            int start = grid.maxCount;
+            int count = grid.maxCount;
             // Fills each grid with up to maxCount items in order, e.g. maxCount 3 with 7 items
             // gives 3, 3 and 1; the last grid used takes only what is left.
-            if (start + index >= list.Count)
+            if (count + index >= list.Count)
             {
-                start = list.Count - index;
+                count = list.Count - index;
                 exitLoop = true;
             }
-            foreach (var tf in list.GetRange(index, start))
+            foreach (var tf in list.GetRange(index, count))
             {
                 tf.transform.parent = grid.grid;//如果不是UIElement类型则不要设置localPosition。要么设置anchorPosition
                 tf.transform.localPosition = Vector3.zero;
