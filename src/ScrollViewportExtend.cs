@@ -237,7 +237,7 @@ public class ScrollViewportExtend : MonoBehaviour
     private void setUpdateContentSize()
     {
         // Number of scroll lines, rounded up; e.g. 7 items with 3 per line gives 3 lines.
-        int realCount = Mathf.CeilToInt((float) dataCount / (float) maxPerLine);
+        int realCount = Mathf.CeilToInt((float) dataCount / maxPerLine);
 
         switch (arrangement)
         {
@@ -346,7 +346,7 @@ public class ScrollViewportExtend : MonoBehaviour
                     grid = grid - cellSize.x - spacing.x - 1;
                 }
 
-                return new Vector2(Mathf.FloorToInt((float) -grid), content.anchoredPosition.y);
+                return new Vector2(Mathf.FloorToInt(-grid), content.anchoredPosition.y);
             case Arrangement.TopToBottom:
                 int tmpIndex1 = Mathf.FloorToInt(index / (float) maxPerLine);
                 float grid1 = (cellSize.y + spacing.y) * tmpIndex1 + padding.top;
@@ -355,7 +355,7 @@ public class ScrollViewportExtend : MonoBehaviour
                     grid1 = grid1 - cellSize.y - spacing.y - 1;
                 }
 
-                return new Vector2(content.anchoredPosition.x, Mathf.FloorToInt((float) grid1));
+                return new Vector2(content.anchoredPosition.x, Mathf.FloorToInt(grid1));
             case Arrangement.BottomToTop:
                 // Bottom-to-top jumping is not handled; it always returns the origin.
                 return Vector2.zero;
@@ -453,7 +453,7 @@ public class ScrollViewportExtend : MonoBehaviour
             return null;
         }
 
-        GameObject go = GameObject.Instantiate(goPrefab) as GameObject;
+        GameObject go = GameObject.Instantiate(goPrefab);
         go.layer = parent.gameObject.layer;
         go.transform.SetParent(parent, false);
         return go;
