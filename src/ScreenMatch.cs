@@ -23,7 +23,7 @@ public class ScreenMatch : MonoBehaviour
 
 
         //当前适配比
-        float rate = (float) Screen.width / (float) Screen.height;
+        float rate = (float) Screen.width / Screen.height;
 
 
         canvasScaler.matchWidthOrHeight = currentRate < rate ? heightRate : widthRate;
