@@ -25,17 +25,15 @@ public static class IDCardVertifyUtils
     {
         int[] result = new int[17];
         int[] factorArr = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
-        int index = 0;
         int sum = 0;
         for (int i = 0; i < result.Length; i++)
         {
-            index = i;
             int digit;
-            if (!int.TryParse(ID.Substring(index, 1), out digit))
+            if (!int.TryParse(ID.Substring(i, 1), out digit))
             {
                 return false;
             }
-            result[index] = digit * factorArr[index];
+            result[i] = digit * factorArr[i];
         }
         for (int i = 0; i < result.Length; i++)
         {
