@@ -12,12 +12,12 @@ public class CameraDistanceControll : MonoBehaviour
     {
         float defaultAspect = canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
         float currentAspect = (float)Screen.width / Screen.height;
-        Camera _mainCmb = GetComponent<Camera>();
+        Camera mainCamera = GetComponent<Camera>();
         // Widens the view when the screen is narrower than the reference; e.g. reference 0.5625,
         // screen 0.45 gives 40 + 0.2*40 = 48.
         float fov = minFieldOfView + ((defaultAspect - currentAspect) / defaultAspect) * minFieldOfView;
         // Wider screens yield a value below the minimum, so they always stay at minFieldOfView.
-        _mainCmb.fieldOfView = Mathf.Clamp(fov, minFieldOfView, maxFieldOfView);
+        mainCamera.fieldOfView = Mathf.Clamp(fov, minFieldOfView, maxFieldOfView);
     }
 
    
