@@ -45,7 +45,7 @@ public class OnClickListener : MonoBehaviour, IPointerClickHandler, IEventSystem
 			{
 				// Fades to half alpha over 1.6s after a 1s delay, repeating effectively forever;
 				// the curve shapes each cycle.
-				t = DOTweenModuleUI.DOFade(icon, 0.5f, 1.6f).SetDelay(1f).SetLoops(int.MaxValue)
+				t = icon.DOFade(0.5f, 1.6f).SetDelay(1f).SetLoops(int.MaxValue)
 					.SetEase(curve);
 			}
 		}
