@@ -269,7 +269,7 @@ public class LoginSDKManager : SingleTonBase<LoginSDKManager>
         {
             return null;
         }
-        return LoginFactory.GetJALTATRA(loginType);
+        return LoginFactory.GetLoginSDK(loginType);
     }
 
     // 当前登录SDK，否则第一个开启的登录SDK
@@ -285,7 +285,7 @@ public class LoginSDKManager : SingleTonBase<LoginSDKManager>
                 continue;
             if (LoginSwitchSetting.Instance == null || !LoginSwitchSetting.Instance.IsLoginTypeUseable(type))
                 continue;
-            if (LoginFactory.GetJALTATRA(type) is T sdk)
+            if (LoginFactory.GetLoginSDK(type) is T sdk)
             {
                 return sdk;
             }

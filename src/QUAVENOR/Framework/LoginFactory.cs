@@ -8,7 +8,7 @@ namespace QUAVENOR.Framework
     {
         static Dictionary<LoginType, ILoginBase> dic = new Dictionary<LoginType, ILoginBase>();
 
-        public static ILoginBase GetJALTATRA(LoginType loginType)
+        public static ILoginBase GetLoginSDK(LoginType loginType)
         {
             if (!dic.ContainsKey(loginType))
             {
