@@ -52,14 +52,14 @@ public class DanmuManager : SingleTonBase<DanmuManager>
         msgToS.rName = rName;
         msgToS.content = msg;
         var v = JsonUtility.ToJson(msgToS);
-        StartCoroutine(RequestLoginInfo(v));
+        StartCoroutine(PostDanmu(v));
     }
 
     /// <summary>
     /// Posts the message for the server to broadcast to the danmu topic; the response is not
     /// inspected, so a failed send is silent.
     /// </summary>
-    IEnumerator RequestLoginInfo(string body)
+    IEnumerator PostDanmu(string body)
     {
         WWWForm form = new WWWForm();
         form.AddField("app", QUAVENOR.Framework.GameVersion.App);
