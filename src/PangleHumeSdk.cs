@@ -4,7 +4,7 @@ using UnityEngine;
 public class PangleHumeSdk
 {
     private static AndroidJavaClass pangleHume;
-    private static AndroidJavaClass GetAdManager()
+    private static AndroidJavaClass GetHumeSDK()
     {
         if (pangleHume == null)
         {
@@ -15,11 +15,11 @@ public class PangleHumeSdk
 
     public static string GetChannel()
     {
-        return GetAdManager().CallStatic<string>("getChannel", SDK.GetUnityActivity());
+        return GetHumeSDK().CallStatic<string>("getChannel", SDK.GetUnityActivity());
     }
     
     public static string GetVersion()
     {
-        return GetAdManager().CallStatic<string>("getVersion");
+        return GetHumeSDK().CallStatic<string>("getVersion");
     }
 }
