@@ -51,12 +51,12 @@ namespace QUAVENOR.Framework
 
         public void Register(string account, string serverId, string rolename = "", LoginType accountType = LoginType.Guest)
         {
-            TalkingDataProfile profile2 = TalkingDataProfile.CreateProfile();
-            profile2.SetName(rolename);
-            profile2.SetType(GetAccountType(accountType));
-            profile2.SetGender(TalkingDataGender.UNKNOWN);
+            TalkingDataProfile profile = TalkingDataProfile.CreateProfile();
+            profile.SetName(rolename);
+            profile.SetType(GetAccountType(accountType));
+            profile.SetGender(TalkingDataGender.UNKNOWN);
             // Registers with a fixed placeholder as the third argument.
-            TalkingDataSDK.OnRegister(account, profile2, "123456");
+            TalkingDataSDK.OnRegister(account, profile, "123456");
         }
         /// <summary>
         /// Login types without their own TalkingData type map to fixed generic slots; anything
@@ -86,11 +86,11 @@ namespace QUAVENOR.Framework
         /// </summary>
         public void Login(string account, string serverId, LoginType accountType, string rolename, int level = -1)
         {
-            TalkingDataProfile profile2 = TalkingDataProfile.CreateProfile();
-            profile2.SetName(rolename);
-            profile2.SetType(GetAccountType(accountType));
-            profile2.SetGender(TalkingDataGender.UNKNOWN);
-            TalkingDataSDK.OnLogin(account, profile2);
+            TalkingDataProfile profile = TalkingDataProfile.CreateProfile();
+            profile.SetName(rolename);
+            profile.SetType(GetAccountType(accountType));
+            profile.SetGender(TalkingDataGender.UNKNOWN);
+            TalkingDataSDK.OnLogin(account, profile);
         }
 
         void SetAccount(string roleId, string serverId)
