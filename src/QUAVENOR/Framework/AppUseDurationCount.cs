@@ -5,7 +5,7 @@ namespace QUAVENOR.Framework
     //游戏在线时间统计
     public class AppUseDurationCount : MonoBehaviour
     {
-        private float durarion1;
+        private float focusStartTime;
         private bool isAdOut;
 
         void Awake()
@@ -29,7 +29,7 @@ namespace QUAVENOR.Framework
 
                 // Starts at 0 before the first focus gain, so an earlier loss measures from app
                 // start.
-                durarion1 = Time.unscaledTime;
+                focusStartTime = Time.unscaledTime;
             }
             else
             {
@@ -43,7 +43,7 @@ namespace QUAVENOR.Framework
                 DebugUtil.Log(GetType() + "  OnApplicationFocus -失去焦点 - " + Time.unscaledTime);
                 // Unscaled seconds truncated to whole seconds, e.g. 125.8 becomes 125; timeScale
                 // has no effect.
-                SendUseDuration((long)(Time.unscaledTime - durarion1));
+                SendUseDuration((long)(Time.unscaledTime - focusStartTime));
             }
         }
 
