@@ -19,11 +19,11 @@ namespace QUAVENOR.Framework
             /// Back-reference to the owning manager; the only reason the callbacks hold it is to
             /// reach and clear the stored ad.
             /// </summary>
-            private GroMoreAdSdkManager example;
+            private GroMoreAdSdkManager manager;
 
-            public RewardVideoAdListener(GroMoreAdSdkManager example)
+            public RewardVideoAdListener(GroMoreAdSdkManager manager)
             {
-                this.example = example;
+                this.manager = manager;
             }
 
             /// <summary>
@@ -51,8 +51,8 @@ namespace QUAVENOR.Framework
                 DebugUtil.Log(GetType() + " OnRewardVideoAdLoad  " + ad.GetType(), null);
                 // Holds the loaded ad so the close and render-failure handlers can dispose of it;
                 // a non-matching type stores null. An ad still held from before is disposed first.
-                example.rewardAd?.Dispose();
-                example.rewardAd = ad as ABURewardVideoAd;
+                manager.rewardAd?.Dispose();
+                manager.rewardAd = ad as ABURewardVideoAd;
             }
 
             /// <summary>
@@ -75,11 +75,11 @@ namespace QUAVENOR.Framework
         /// </summary>
         private sealed class RewardAdInteractionListener : ABURewardAdInteractionCallback
         {
-            private GroMoreAdSdkManager example;
+            private GroMoreAdSdkManager manager;
 
-            public RewardAdInteractionListener(GroMoreAdSdkManager example)
+            public RewardAdInteractionListener(GroMoreAdSdkManager manager)
             {
-                this.example = example;
+                this.manager = manager;
             }
 
             /// <summary>
@@ -94,8 +94,8 @@ namespace QUAVENOR.Framework
                 AdManager.Instance.OnAdPlayError("OnViewRenderFail", "", "");
                 // A render failure disposes of the ad and drops it, so the next show needs a fresh
                 // load.
-                example.rewardAd?.Dispose();
-                example.rewardAd = null;
+                manager.rewardAd?.Dispose();
+                manager.rewardAd = null;
             }
 
             /// <summary>
@@ -148,8 +148,8 @@ namespace QUAVENOR.Framework
                 // Close clears the flag and the stored ad before telling AdManager, so a load
                 // started from OnAdClosed starts from an empty state.
                 rewardVideoAdLoadSuccess = false;
-                example.rewardAd?.Dispose();
-                example.rewardAd = null;
+                manager.rewardAd?.Dispose();
+                manager.rewardAd = null;
                 DebugUtil.Log(this.GetType() + " expressRewardAd close 2", null);
                 AdManager.Instance.OnAdClosed();
             }
