@@ -118,11 +118,11 @@ public class AdManager : MonoSingleton<AdManager>, IAdCallBack
 
         // An SDK that implements IInitCallBack reports readiness later through InitCallBack; an
         // SDK without it counts as ready at once.
-        IInitCallBack method = adSdkManager as IInitCallBack;
+        IInitCallBack initCallBack = adSdkManager as IInitCallBack;
         adSdkManager.Init(); 
 
         //如果此广告平台不需要初始化回调，则直接设置为初始化成功，以免阻碍正常加载流程
-        if (method == null)
+        if (initCallBack == null)
             initSuccess = true;
     }
 
