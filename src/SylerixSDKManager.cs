@@ -228,7 +228,7 @@ public class SylerixSDKManager : MonoSingleton<SylerixSDKManager>
         var randomSeed = new System.Random(BitConverter.ToInt32(buffer, 0));
         
         string str = "abcdefghijklmnopqrstuvwxyz";
-        var result = null as string;
+        string result = null;
         for (var i = 0; i < 16; i++)
         {
             result += str.Substring(randomSeed.Next(0, str.Length), 1);
