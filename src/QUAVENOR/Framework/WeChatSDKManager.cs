@@ -345,102 +345,102 @@ namespace QUAVENOR.Framework
         public string GetPhoneUID()
         {
             // 获取唯一id
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    mac = sdkIOS.GetPhoneUID();
+                    result = sdkIOS.GetPhoneUID();
                     break;
                 case RuntimePlatform.Android:
-                    mac = DeviceData.GetDeviceId();
+                    result = DeviceData.GetDeviceId();
                     break;
             }
 
-            return mac;
+            return result;
         }
 
         // 获取 IMEI
         public string GetIMEI()
         {
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    mac = ""; 
+                    result = ""; 
                     break;
                 case RuntimePlatform.Android:
-                    mac = DeviceData.GetIMEI();
+                    result = DeviceData.GetIMEI();
                     break;
             }
-            return mac;
+            return result;
         }
 
         //获取 OAID imei
         public string GetOAID()
         {
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    mac = "";
+                    result = "";
                     break;
                 case RuntimePlatform.Android:
-                    mac = DeviceData.GetOAID();
+                    result = DeviceData.GetOAID();
                     break;
             }
 
-            return mac;
+            return result;
         }
 
         //获取 idfa  ios
         public string GetIDFA()
         {
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
                     // The iOS idfa is the same value GetPhoneUID returns.
-                    mac = sdkIOS.GetPhoneUID();
+                    result = sdkIOS.GetPhoneUID();
                     break;
                 case RuntimePlatform.Android:
-                    mac = ""; 
+                    result = ""; 
                     break;
             }
 
-            return mac;
+            return result;
         }
 
         // 获取获取设备信息 ios
         public string GetUserAgent()
         {
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    mac = ""; 
+                    result = ""; 
                     break;
                 case RuntimePlatform.Android:
-                    mac = ""; 
+                    result = ""; 
                     break;
             }
 
-            return mac;
+            return result;
         }
 
         //获取 android id
         public string GetAndroidId()
         {
-            string mac = "";
+            string result = "";
             switch (Application.platform)
             {
                 case RuntimePlatform.IPhonePlayer:
-                    mac = "";
+                    result = "";
                     break;
                 case RuntimePlatform.Android:
-                    mac = DeviceData.GetAndroidId();
+                    result = DeviceData.GetAndroidId();
                     break;
             }
-            return mac;
+            return result;
         }
 
         /// <summary>
