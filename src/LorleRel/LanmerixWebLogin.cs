@@ -86,7 +86,7 @@ namespace LorleRel
 
         public LoginExtraInfo GetLoginExtraInfo(SDKUserInfo userInfo)
         {
-            var loginExtraInfo = new LoginExtraInfo
+            return new LoginExtraInfo
             {
                 lang = SystemLanguage.Chinese.ToString(),
                 tdid = "",
@@ -99,7 +99,6 @@ namespace LorleRel
                 oaid = LoginSDKManager.Instance.JTAdTrackingData.oaid,
                 userAgent = LoginSDKManager.Instance.JTAdTrackingData.userAgent
             };
-            return loginExtraInfo;
         }
 
         private IEnumerator RequestLoginInfo(string username, string password, string agent, LoginExtraInfo loginExtraInfo, string url)
