@@ -43,8 +43,8 @@ namespace QUAVENOR.Framework
         {
             if (adManager == null)
             {
-                AndroidJavaClass jaltaTra = new AndroidJavaClass("com.jiataigame.jaltatra.Ad.JTAdSdk");
-                adManager = jaltaTra.CallStatic<AndroidJavaObject>("getAdManager");
+                AndroidJavaClass adSdkClass = new AndroidJavaClass("com.jiataigame.jaltatra.Ad.JTAdSdk");
+                adManager = adSdkClass.CallStatic<AndroidJavaObject>("getAdManager");
             }
 
             return adManager;
