@@ -133,8 +133,8 @@ public class DanmuManager : SingleTonBase<DanmuManager>
         
         // Topic is per app id, so the app id must be set from the server list before the first
         // connect.
-        var context = "/topic/" + QUAVENOR.Framework.GameVersion.App + "/danmu";
-        socket.Subscribe<string>(context, new Dictionary<string, string>(), MsgHandler);
+        var topic = "/topic/" + QUAVENOR.Framework.GameVersion.App + "/danmu";
+        socket.Subscribe<string>(topic, new Dictionary<string, string>(), MsgHandler);
     }
 
     private void Disconnect()
